@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class BonusBox : MonoBehaviour
+{
+    public bool IsOpen = false;
+
+    public void OpenBox()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty group.
+/// </summary>
+public class BoostShopGroup : MonoBehaviour {
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace FMod
+{
+	public class SaveScreenshotToPC : MonoBehaviour
+	{
+
+	}
+}

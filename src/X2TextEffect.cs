@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class X2TextEffect : MonoBehaviour
+{
+    public void Init(Vector3 position)
+    {
+        transform.position = position;
+    }
+}
