@@ -252,7 +252,7 @@ public class GamePage : PageBase
         // Driver slots can be bought only while fewer than 8 are available.
         if (GameData.Instance.CarData.NumRunSlotAvaible < 8)
         {
-            UiManager.Instance.QuickSlotBuy.ShowPopup(QuickSlotBuyType.Driver);
+            UiManager.Instance.QuickSlotBuy.ShowPopup(QuickSlotBuyType.Running);
         }
     }
 
