@@ -1167,9 +1167,9 @@ public class GameController : MonoBehaviour
 
     public void CheckOfflineEarning()
     {
-        DateTime quitTime = GetDateTime();
-
         DateTime lastTime = DateTime.FromBinary(LastTimeQuit);
+
+        DateTime quitTime = GetDateTime();
 
         var totalTime = quitTime.Subtract(lastTime);
 

@@ -133,7 +133,7 @@ namespace UnityEngine
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
-            System.IO.File.WriteAllText(File, JsonSerializer.Serialize(S, new JsonSerializerOptions { WriteIndented = true }));
+            System.IO.File.WriteAllText(File, JsonSerializer.Serialize(S, new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
         }
     }
 }
