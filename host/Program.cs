@@ -78,6 +78,7 @@ static class Program
                 {
                     var a = Point(words.Skip(1).ToArray(), out int used);
                     var b = Point(words.Skip(1 + used).ToArray(), out _);
+                    Scroll(a, b);
                     Frame(At(a, TouchPhase.Began));
                     for (int i = 1; i <= 10; i++) Frame(At(Vector3.Lerp(a, b, i / 10f), TouchPhase.Moved));
                     Frame(At(b, TouchPhase.Ended));
@@ -119,6 +120,16 @@ static class Program
             case "screen": PrintScreen(arg); break;
             default: Console.WriteLine("error: unknown command " + words[0]); break;
         }
+    }
+
+    /// <summary>A drag that starts on an open list scrolls its content, as the event system does.</summary>
+    static void Scroll(Vector3 from, Vector3 to)
+    {
+        var list = Engine.AllObjects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<ScrollRect>())
+            .LastOrDefault(s => s != null && s.content != null && RectTransformUtility.RectangleContainsScreenPoint((RectTransform)s.transform, from));
+        if (list == null) return;
+        var p = list.content.localPosition;
+        list.content.localPosition = new Vector3(p.x, p.y + (to.y - from.y) / list.transform.lossyScale.y, p.z);
     }
 
     static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

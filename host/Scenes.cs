@@ -16,7 +16,7 @@ static class Scenes
     {
         var cam = new GameObject("Main Camera") { tag = "MainCamera" };
         cam.transform.position = new Vector3(0, 0, -10);
-        cam.AddComponent<Camera>().orthographicSize = 9.6f;
+        cam.AddComponent<Camera>().orthographicSize = 5;
     }
 
     static GameObject UiRoot(string name)
@@ -451,8 +451,8 @@ static class Scenes
     static GameObject List(GameObject group, string template, out Transform container)
     {
         var scroll = Obj("Scroll", group, 0, 0, 1000, 1400);
-        Add<ScrollRect>(scroll);
-        var content = Obj("Content", scroll, 0, 600, 1000, 1400);
+        var content = Obj("Content", scroll, 0, 0, 1000, 1400);
+        Add<ScrollRect>(scroll).content = (RectTransform)content.transform;
         container = content.transform;
         return Obj(template, content, 0, 0, 1000, 200);
     }
@@ -500,9 +500,11 @@ static class Scenes
         Set(bgs, "_bgContainer", bgContainer);
         var bgItem = Add<BackgroundShopItem>(bgRow);
         bgItem.ImgBackground = Add<Image>(bgRow);
+        bgItem.ImgBackground.sprite = Spr("BackgroundRow");
         bgItem.ImgIcon = Img("Icon", bgRow, null, -300, 0);
         bgItem.TxtName = Txt("Name", bgRow, "", 0, 50);
         bgItem.ObjHoiCham = Img("QuestionMark", bgRow, "QuestionMark", -300, 0).gameObject;
+        bgItem.ObjHoiCham.SetActive(false);
         var buy = Btn("BtnBuy", bgRow, null, null, null, 350, 0);
         bgItem.TxtGemPrice = Txt("Price", buy.gameObject);
         bgItem.BtnBuy = buy.gameObject;

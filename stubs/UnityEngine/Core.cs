@@ -58,7 +58,7 @@ namespace UnityEngine
             float start = Time.realtimeSinceStartup;
             bool loaded = false;
             var op = new AsyncOperation { allowSceneActivation = false };
-            op.progressOf = () => loaded ? 1f : Math.Min(0.9f, (Time.realtimeSinceStartup - start) * 1.8f);
+            op.progressOf = () => loaded ? 1f : Math.Min(0.9f, (Time.realtimeSinceStartup - start) * 0.6f);
             op.done = () => loaded;
             Action poll = null;
             poll = () =>
@@ -129,6 +129,7 @@ namespace UnityEngine
         public static bool HasKey(string key) { return S.Int.ContainsKey(key) || S.Float.ContainsKey(key) || S.String.ContainsKey(key); }
         public static void DeleteKey(string key) { Remove(key); }
         public static void DeleteAll() { store = new Store(); }
+        internal static void Reload() { store = null; }
 
         public static void Save()
         {

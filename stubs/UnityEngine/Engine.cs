@@ -27,7 +27,8 @@ namespace UnityEngine
         /// <summary>Adds a scene to the build list; its index is the order of registration.</summary>
         public static void RegisterScene(string name, Action build) { buildList.Add(new KeyValuePair<string, Action>(name, build)); }
 
-        public static void SetPersistentDataPath(string path) { Application.persistentDataPath = path; }
+        /// <summary>Sets the folder of the saved data; PlayerPrefs are read from it anew.</summary>
+        public static void SetPersistentDataPath(string path) { Application.persistentDataPath = path; PlayerPrefs.Reload(); }
 
         internal static string SceneName(int index) { return index >= 0 && index < buildList.Count ? buildList[index].Key : string.Empty; }
         internal static int SceneIndex(string name) { return buildList.FindIndex(s => s.Key == name); }

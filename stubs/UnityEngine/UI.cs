@@ -76,11 +76,21 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>Raises onValueChanged in LateUpdate when its content has moved.</summary>
     public class ScrollRect : Behaviour
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public Vector2 velocity;
+        public RectTransform content;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+        [NonSerialized] Vector3 last = new Vector3(float.NaN, 0, 0);
+
+        void LateUpdate()
+        {
+            if (content == null || content.localPosition == last) return;
+            last = content.localPosition;
+            onValueChanged.Invoke(Vector2.zero);
+        }
     }
 
     public class CanvasScaler : Behaviour
@@ -90,7 +100,21 @@ namespace UnityEngine.UI
 
     public class ContentSizeFitter : Behaviour { }
 
-    public class VerticalLayoutGroup : Behaviour { }
+    /// <summary>Stacks the active children from the top of the rect down, each by its height.</summary>
+    public class VerticalLayoutGroup : Behaviour
+    {
+        void LateUpdate()
+        {
+            var rt = (RectTransform)transform;
+            float y = rt.sizeDelta.y / 2;
+            foreach (Transform child in transform)
+            {
+                if (!child.gameObject.activeSelf || !(child is RectTransform c)) continue;
+                c.localPosition = new Vector3(c.localPosition.x, y - c.sizeDelta.y / 2, c.localPosition.z);
+                y -= c.sizeDelta.y;
+            }
+        }
+    }
 }
 
 namespace UnityEngine

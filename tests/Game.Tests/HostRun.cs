@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
 using System.Text.Json;
 
 namespace Game.Tests
@@ -18,11 +19,6 @@ namespace Game.Tests
             return JsonSerializer.Deserialize<Prefs>(File.ReadAllText(Path.Combine(data, "playerprefs.json")));
         }
 
-        public void Write(string data)
-        {
-            Directory.CreateDirectory(data);
-            File.WriteAllText(Path.Combine(data, "playerprefs.json"), JsonSerializer.Serialize(this));
-        }
     }
 
     /// <summary>Runs the built host as its own process with a command script, as a player would.</summary>
@@ -37,6 +33,25 @@ namespace Game.Tests
         }
 
         public Prefs Saved { get { return Prefs.Read(Data); } }
+
+        public bool Has(string text) { return Output.Contains(text); }
+
+        /// <summary>What the n-th `screen` command printed (from the end when negative).</summary>
+        public string Screen(int n)
+        {
+            var sections = new List<StringBuilder>();
+            StringBuilder current = null;
+            foreach (var line in Output.Split('\n'))
+            {
+                if (line.StartsWith("> "))
+                {
+                    current = line.StartsWith("> screen") ? new StringBuilder() : null;
+                    if (current != null) sections.Add(current);
+                }
+                else current?.AppendLine(line);
+            }
+            return sections[n < 0 ? sections.Count + n : n].ToString();
+        }
 
         public HostRun Play(string commands, string scene = null, Dictionary<string, string> env = null)
         {
@@ -60,30 +75,29 @@ namespace Game.Tests
             {
                 var err = p.StandardError.ReadToEndAsync();
                 var output = p.StandardOutput.ReadToEndAsync();
+                // Without a scene the run starts in Loading: the game scene is open a second later.
+                if (scene == null) commands = "wait 1; " + commands;
                 p.StandardInput.Write(commands.Replace("; ", "\n") + "\nquit\n");
                 p.StandardInput.Close();
                 if (!p.WaitForExit(120000)) { p.Kill(); throw new TimeoutException("host did not end"); }
                 Output = output.Result;
+                File.WriteAllText(Path.Combine(Data, "output.txt"), commands + "\n----\n" + Output);
                 if (Output.Contains("error:")) throw new Exception("host reported an error:\n" + Output + err.Result);
             }
             return this;
         }
 
-        /// <summary>The lines printed by `screen` for one path, e.g. Line("Canvas/GamePage/TopBar/CoinBar/TxtCoin").</summary>
-        public string Line(string path)
+        /// <summary>The text last shown at this path, e.g. Text("Canvas/GamePage/TopBar/CoinBar/TxtCoin").</summary>
+        public string Text(string path) { return TextIn(Output, path); }
+
+        public static string TextIn(string output, string path)
         {
             string found = null;
-            foreach (var line in Output.Split('\n'))
-                if (line.StartsWith(path + " ")) found = line.Trim();
-            return found;
-        }
-
-        public string Text(string path)
-        {
-            var line = Line(path);
-            if (line == null) return null;
-            int start = line.IndexOf("text:\"") + 6;
-            return line.Substring(start, line.IndexOf('"', start) - start);
+            foreach (var line in output.Split('\n'))
+                if (line.StartsWith(path + " text:\"")) found = line;
+            if (found == null) return null;
+            int start = path.Length + 7;
+            return found.Substring(start, found.LastIndexOf('"') - start);
         }
     }
 }
