@@ -62,9 +62,10 @@ static class Scenes
     public static void AdsDemo()
     {
         MainCamera();
+        var canvas = UiRoot("Canvas");
+        Set(Add<AnalyticsScreenSetter>(Obj("Panel", canvas)), "screenName", "AdsDemo");
         Add<FacebookInit>(new GameObject("Facebook"));
         Set(Add<InitAds>(new GameObject("Ads")), "initBanner", true);
-        var canvas = UiRoot("Canvas");
         var demo = Add<DemoScene>(canvas);
         Set(demo, "interstitialButton", Btn("ButtonInterstitial", canvas, demo, "ShowInterstitial", null, 0, 600));
         Set(demo, "rewardedButton", Btn("ButtonRewarded", canvas, demo, "ShowRewarded", null, 0, 450));
@@ -83,7 +84,6 @@ static class Scenes
         }
         var button = Btn("ButtonLogEvent", canvas, null, null, null, 0, -450);
         button.onClick.AddPersistentListener(Set(Add<AnalyticsLogger>(button.gameObject), "eventName", "DemoButton"), "LogEvent");
-        Set(Add<AnalyticsScreenSetter>(Obj("Panel", canvas)), "screenName", "AdsDemo");
     }
 
     public static void GameScene()

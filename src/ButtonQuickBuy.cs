@@ -60,6 +60,7 @@ public class ButtonQuickBuy : MonoBehaviour
                 CarShopGroup.IsNeedUpdate = true;
                 MenuSlotItem emptySlot = listEmptySlots[0];
                 emptySlot.AddNewCar(currentLevel);
+                GameData.Instance.CarData.Save();
                 GameController.Instance.NumSlotHasCar++;
                 // Coins are deducted at the price shown before the click. The counter bump that
                 // follows raises the price for the next buy.

@@ -51,7 +51,8 @@ namespace UnityEngine.Networking
             var op = new UnityWebRequestAsyncOperation();
             op.done = () =>
             {
-                if (!task.IsCompleted) return false;
+                // Frames run faster than real time here, so the frame that asks waits for the answer.
+                try { task.Wait(); } catch (AggregateException) { }
                 if (error == null && !isNetworkError && !isHttpError)
                 {
                     if (task.IsFaulted || task.IsCanceled)
