@@ -24,6 +24,10 @@ namespace Game.Tests
     /// <summary>Runs the built host as its own process with a command script, as a player would.</summary>
     public class HostRun
     {
+        public const string Coins = "Canvas/GamePage/TopBar/CoinBar/TxtCoin";
+        public const string Gems = "Canvas/GamePage/TopBar/GemBar/TxtGem";
+        public const string Notice = "Canvas/Notify/NotifyItem/Text";
+
         public string Data { get; }
         public string Output { get; private set; }
 

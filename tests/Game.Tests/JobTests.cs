@@ -8,17 +8,10 @@ namespace Game.Tests
     /// <summary>One test for each job of the game, played through the host as a player would.</summary>
     public class JobTests
     {
-        const string Coins = "Canvas/GamePage/TopBar/CoinBar/TxtCoin";
-        const string Gems = "Canvas/GamePage/TopBar/GemBar/TxtGem";
+        const string Coins = HostRun.Coins, Gems = HostRun.Gems, Notice = HostRun.Notice;
         const string Level = "Canvas/GamePage/TopBar/TxtLevel";
-        const string Notice = "Canvas/Notify/NotifyItem/Text";
         const string Drivers = "Canvas/GamePage/RunningSlots/TxtValue";
         const string CarRow = "Canvas/ShopPage/Cars/Scroll/Content/CarShopItem(Clone)";
-
-        static HostRun Rich(Action more = null, string coins = "1000000")
-        {
-            return new HostRun(Seed.Write(() => { Seed.Finished(coins); more?.Invoke(); }));
-        }
 
         static double Number(string text) { return double.Parse(text.Replace("K", "")) * (text.EndsWith("K") ? 1000 : 1); }
 
@@ -83,7 +76,7 @@ namespace Game.Tests
         [Fact]
         public void Road_CarsTakeDriverSlotsEarnOnEachSweepAndComeBack()
         {
-            var run = Rich(null, "0").Play(
+            var run = Seed.Rich(null, "0").Play(
                 "tap InGame/Slot0; tap InGame/Slot0; wait 0.4; drag InGame/Slot1 0 4; wait 0.4; screen Canvas/GamePage; tap InGame/Slot2; tap InGame/Slot2; wait 0.4; screen Canvas/Notify; " +
                 "wait 20; screen Canvas/GamePage/TopBar; tap InGame/Slot0; screen Canvas/GamePage/RunningSlots; screen Road");
             Assert.Contains(Drivers + " text:\"2/2\"", run.Screen(0));
@@ -109,7 +102,7 @@ namespace Game.Tests
             var poor = new HostRun().Play("drag InGame/Slot0 InGame/Trash; wait 0.4; click Canvas/GamePage/ButtonQuickBuy; screen Canvas/Notify");
             Assert.Equal("Not Enough Coins!", poor.Text(Notice));
 
-            var run = Rich().Play("click Canvas/GamePage/ButtonQuickBuy; screen Canvas/Notify; drag InGame/Slot0 InGame/Trash; wait 0.4; click Canvas/GamePage/ButtonQuickBuy; wait 1; screen");
+            var run = Seed.Rich().Play("click Canvas/GamePage/ButtonQuickBuy; screen Canvas/Notify; drag InGame/Slot0 InGame/Trash; wait 0.4; click Canvas/GamePage/ButtonQuickBuy; wait 1; screen");
             Assert.Contains("Canvas/Notify/NotifyItem/Text text:\"No More Parking Lot!\"", run.Output);
             Assert.Contains("InGame/Slot0/Car image:Scooter", run.Screen(-1));
             Assert.Equal("43", run.Text("Canvas/GamePage/ButtonQuickBuy/Price"));
@@ -119,7 +112,7 @@ namespace Game.Tests
         [Fact]
         public void BonusBox_DropsIntoAnEmptySlotAndOpensToACar()
         {
-            var run = Rich().Play("drag InGame/Slot2 InGame/Trash; wait 0.4; wait 16; screen InGame/Slot2; tap InGame/Slot2; wait 1; screen InGame/Slot2");
+            var run = Seed.Rich().Play("drag InGame/Slot2 InGame/Trash; wait 0.4; wait 16; screen InGame/Slot2; tap InGame/Slot2; wait 1; screen InGame/Slot2");
             Assert.Contains("InGame/Slot2/Box(Clone) image:UfoBox", run.Screen(0));
             Assert.Contains("sound: ChestExplode", run.Output);
             var after = run.Screen(-1);
@@ -130,7 +123,7 @@ namespace Game.Tests
         [Fact]
         public void LevelUp_PopupShowsTheNewLevelAndPaysWhenClosed()
         {
-            var run = Rich().Play(
+            var run = Seed.Rich().Play(
                 "drag InGame/Slot0 InGame/Slot1; wait 0.4; click Canvas/UnlockPage/ButtonQuit; drag InGame/Slot2 InGame/Slot3; wait 0.4; wait 1; " +
                 "click Canvas/GamePage/ButtonQuickBuy; click Canvas/GamePage/ButtonQuickBuy; drag InGame/Slot0 InGame/Slot2; wait 0.4; wait 1; screen Canvas/LevelUpPopup; " +
                 "click Canvas/LevelUpPopup/ButtonQuit; wait 4; screen Canvas/GamePage/TopBar");
@@ -145,7 +138,7 @@ namespace Game.Tests
         [Fact]
         public void OfflineEarning_PaysTheIncomeOfTheTimeAway()
         {
-            var run = Rich(() =>
+            var run = Seed.Rich(() =>
             {
                 Seed.Cars(4, 1, 0, 0, 0);
                 Seed.OnRoad(0);
@@ -164,20 +157,20 @@ namespace Game.Tests
             var early = new HostRun().Play("click Canvas/GamePage/ButtonX2Speed; screen Canvas/Notify");
             Assert.Equal("Not Available Yet!", early.Text(Notice));
 
-            var run = Rich().Play("click Canvas/GamePage/ButtonX2Speed; click Canvas/X2SpeedPage/ButtonGem; screen Canvas/X2SpeedPage; click Canvas/X2SpeedPage/ButtonReward; wait 0.1");
+            var run = Seed.Rich().Play("click Canvas/GamePage/ButtonX2Speed; click Canvas/X2SpeedPage/ButtonGem; screen Canvas/X2SpeedPage; click Canvas/X2SpeedPage/ButtonReward; wait 0.1");
             Assert.Contains("Canvas/X2SpeedPage/Time text:\"01:30\"", run.Output);
             Assert.Contains("ad: rewardedVideo", run.Output);
             Assert.Equal(97, run.Saved.Int["TotalGems"]);
             Assert.InRange(run.Saved.Float["X2TimeCountDown"], 178, 180);
 
-            var capped = Rich().Play("click Canvas/GamePage/ButtonX2Speed; " + Repeat(21, "click Canvas/X2SpeedPage/ButtonGem"));
+            var capped = Seed.Rich().Play("click Canvas/GamePage/ButtonX2Speed; " + Repeat(21, "click Canvas/X2SpeedPage/ButtonGem"));
             Assert.InRange(capped.Saved.Float["X2TimeCountDown"], 1799, 1800);
         }
 
         [Fact]
         public void Combo_FullBarPaysFiveTimesAndDrains()
         {
-            var run = Rich(null, "1500").Play("tap InGame/Slot0; tap InGame/Slot0; wait 0.4; " + Repeat(15, "drag InGame/Slot1 InGame/Trash; wait 0.4; click Canvas/GamePage/ButtonQuickBuy") +
+            var run = Seed.Rich(null, "1500").Play("tap InGame/Slot0; tap InGame/Slot0; wait 0.4; " + Repeat(15, "drag InGame/Slot1 InGame/Trash; wait 0.4; click Canvas/GamePage/ButtonQuickBuy") +
                 "; screen Canvas/GamePage; wait 14; screen Canvas/GamePage/TopBar; wait 7; screen Canvas/GamePage/TopBar; wait 60; screen Canvas/GamePage");
             Assert.Contains("Canvas/GamePage/X5Income text:\"x5\"", run.Screen(0));
             var first = Number(HostRun.TextIn(run.Screen(1), Coins));
@@ -189,7 +182,7 @@ namespace Game.Tests
         [Fact]
         public void CarShop_RowsFollowTheBestLevelAndBuysGoIntoSlots()
         {
-            var run = Rich(() => PlayerPrefs.SetInt("MaxLevelCar", 10)).Play(
+            var run = Seed.Rich(() => PlayerPrefs.SetInt("MaxLevelCar", 10)).Play(
                 "drag InGame/Slot0 InGame/Trash; wait 0.4; drag InGame/Slot1 InGame/Trash; wait 0.4; click Canvas/GamePage/BottomBar/ButtonShop; screen Canvas/ShopPage; " +
                 "click " + CarRow + "[0]/ButtonCoin; click " + CarRow + "[7]/ButtonGem; wait 1; screen");
             var shop = run.Screen(0);
@@ -222,7 +215,7 @@ namespace Game.Tests
         [Fact]
         public void Slots_ParkingLotsAndDriverSlotsAreBoughtUpToTheirMaximum()
         {
-            var run = Rich(null, "10000000").Play(
+            var run = Seed.Rich(null, "10000000").Play(
                 "tap InGame/Slot4; screen Canvas/QuickSlotBuy; click Canvas/QuickSlotBuy/ButtonBuy; click Canvas/GamePage/RunningSlots/ButtonDrivingSlot; screen Canvas/QuickSlotBuy; " +
                 "click Canvas/QuickSlotBuy/ButtonBuy; screen InGame; click Canvas/GamePage/BottomBar/ButtonBoostShop; " +
                 Repeat(7, "click Canvas/ShopPage/Boost/ParkingLots/BtnBuy") + "; " + Repeat(5, "click Canvas/ShopPage/Boost/DriverSlots/BtnBuy") + "; screen Canvas/ShopPage/Boost");
@@ -246,7 +239,7 @@ namespace Game.Tests
         public void Backgrounds_AreBoughtWithGemsUsedAndTheSecondUnlocksByCarLevel()
         {
             const string Row = "Canvas/ShopPage/Backgrounds/Scroll/Content/BackgroundItem(Clone)";
-            var run = Rich(() => { Seed.Cars(4, 14, 14, 0, 0); PlayerPrefs.SetInt("MaxLevelCar", 14); }).Play(
+            var run = Seed.Rich(() => { Seed.Cars(4, 14, 14, 0, 0); PlayerPrefs.SetInt("MaxLevelCar", 14); }).Play(
                 "click Canvas/GamePage/BottomBar/ButtonBackgroundShop; click " + Row + "[2]/BtnBuy; click " + Row + "[2]/BtnUse; screen; click Canvas/ShopPage/ButtonQuit; " +
                 "drag InGame/Slot0 InGame/Slot1; wait 0.4; click Canvas/UnlockPage/ButtonQuit; screen Canvas/ConfigurationPage");
             var shown = run.Screen(0);
@@ -265,7 +258,7 @@ namespace Game.Tests
             const string Daily = "Canvas/GloryPage/Daily/Scroll/Content/DailyQuestItem(Clone)";
             string skips = string.Join("; ", Enumerable.Range(0, 5).Select(i =>
                 "click " + Daily + "[" + i + "]/ButtonSkip; click Canvas/GloryPage/ConfirmSkip/ButtonYes; click Canvas/ConfigurationPage/ButtonConfirm"));
-            var run = Rich().Play(
+            var run = Seed.Rich().Play(
                 "click Canvas/GamePage/RunningSlots/ButtonDrivingSlot; click Canvas/QuickSlotBuy/ButtonBuy; click Canvas/GamePage/BottomBar/ButtonGlory; screen Canvas/GloryPage/Achievements; " +
                 "click Canvas/GloryPage/Tabs/TabMissions; click Canvas/GloryPage/Missions/Scroll/Content/MissionItem(Clone)[0]/ButtonClaim; click Canvas/ConfigurationPage/ButtonConfirm; wait 3; " +
                 "screen Canvas/GamePage/TopBar; click Canvas/GloryPage/Tabs/TabDaily; " + skips + "; wait 3; screen; click Canvas/GloryPage/Daily/ButtonBigGift; click Canvas/ConfigurationPage/ButtonConfirm; wait 3; screen");
@@ -283,7 +276,7 @@ namespace Game.Tests
         [Fact]
         public void Ufo_PopupRewardCostsThreeGems()
         {
-            var run = Rich().Play("drag InGame/Slot0 InGame/Trash; wait 0.4; drag InGame/Slot1 InGame/Trash; wait 0.4; click Canvas/UFO/Craft; screen Canvas/UFOPage; click Canvas/UFOPage/ButtonGem; wait 1; screen");
+            var run = Seed.Rich().Play("drag InGame/Slot0 InGame/Trash; wait 0.4; drag InGame/Slot1 InGame/Trash; wait 0.4; click Canvas/UFO/Craft; screen Canvas/UFOPage; click Canvas/UFOPage/ButtonGem; wait 1; screen");
             Assert.Contains("facebook: event ShowUFOPopup", run.Output);
             Assert.Contains("facebook: event GotUFOReward", run.Output);
             Assert.Equal(97, run.Saved.Int["TotalGems"]);
@@ -295,7 +288,7 @@ namespace Game.Tests
         [Fact]
         public void Purchases_ShowStorePricesAndTheStoreAnswersUnpaid()
         {
-            var run = Rich().Play(
+            var run = Seed.Rich().Play(
                 "click Canvas/GamePage/TopBar/GemBar/ButtonGemShop; screen Canvas/ShopIAP/Gems; click Canvas/ShopIAP/Gems/Scroll/Content/GemItem(Clone)[0]/ButtonBuy; screen Canvas/Notify; wait 0.1; screen Canvas/Notify; " +
                 "click Canvas/ShopIAP/Tabs/TabDeals; screen Canvas/ShopIAP/Deals; click Canvas/ShopIAP/Deals/RemoveAds/ButtonBuy; wait 0.1; click Canvas/ShopIAP/Deals/RemoveAds/ButtonRestore");
             Assert.Contains("Canvas/ShopIAP/Gems/Scroll/Content/GemItem(Clone)/ButtonBuy/Price text:\"$0.99\"", run.Output);
@@ -311,7 +304,7 @@ namespace Game.Tests
         [Fact]
         public void WatchAd_GivesThreeGems()
         {
-            var run = Rich().Play("click Canvas/GamePage/BottomBar/ButtonShop2; click Canvas/ShopIAP/Tabs/TabDeals; click Canvas/ShopIAP/Deals/WatchAds/ButtonWatch; wait 3");
+            var run = Seed.Rich().Play("click Canvas/GamePage/BottomBar/ButtonShop2; click Canvas/ShopIAP/Tabs/TabDeals; click Canvas/ShopIAP/Deals/WatchAds/ButtonWatch; wait 3");
             Assert.Contains("ad: rewardedVideo", run.Output);
             Assert.Contains("facebook: event WatchedAdsForGems", run.Output);
             Assert.Equal(103, run.Saved.Int["TotalGems"]);

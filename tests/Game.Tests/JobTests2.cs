@@ -13,14 +13,8 @@ namespace Game.Tests
     /// <summary>The jobs around the game: feedback, settings, sharing, reminders, analytics, debug, ads, the screen and saving.</summary>
     public class JobTests2
     {
-        const string Coins = "Canvas/GamePage/TopBar/CoinBar/TxtCoin";
-        const string Notice = "Canvas/Notify/NotifyItem/Text";
+        const string Coins = HostRun.Coins, Notice = HostRun.Notice;
         const string Feedback = "Canvas/RatePopup/FeedbackGroup";
-
-        static HostRun Rich(Action more = null)
-        {
-            return new HostRun(Seed.Write(() => { Seed.Finished(); more?.Invoke(); }));
-        }
 
         static int FreePort()
         {
@@ -45,7 +39,7 @@ namespace Game.Tests
                 server.BeginOutputReadLine();
                 for (int i = 0; i < 100 && !received.Contains("form server on 127.0.0.1:" + port); i++) System.Threading.Thread.Sleep(50);
                 var env = new Dictionary<string, string> { { "WEB_REQUEST_BASE", "http://127.0.0.1:" + port } };
-                var run = Rich().Play(
+                var run = Seed.Rich().Play(
                     "click Canvas/GamePage/BottomBar/ButtonRank; click Canvas/RatePopup/RateGroup/ButtonYes; screen Canvas/RatePopup; type " + Feedback + "/Feedback Great game; " +
                     "type " + Feedback + "/Email me@example.com; screen Canvas/RatePopup; click " + Feedback + "/BtnSend; wait 0.5; screen Canvas/Notify", null, env);
                 server.Kill();
@@ -73,7 +67,7 @@ namespace Game.Tests
         [Fact]
         public void PlayerInfo_ShowsTheCareerAndKeepsTheSettings()
         {
-            var run = Rich().Play(
+            var run = Seed.Rich().Play(
                 "tap InGame/Slot0; tap InGame/Slot0; wait 0.4; click Canvas/GamePage/TopBar/ButtonPlayerInfor; screen Canvas/PlayerInfor/Settings; slide Canvas/PlayerInfor/Settings/Music 0.05; " +
                 "slide Canvas/PlayerInfor/Settings/Sound 0.5; click Canvas/PlayerInfor/Settings/ReduceAnimation; click Canvas/PlayerInfor/Settings/Notification; " +
                 "click Canvas/PlayerInfor/Tabs/TabCareer; screen Canvas/PlayerInfor/Career; click Canvas/PlayerInfor/ButtonQuit; click Canvas/GamePage/ButtonQuickBuy");
@@ -91,7 +85,7 @@ namespace Game.Tests
         [Fact]
         public void Share_TheUnlockPageSharesTheLandingPage()
         {
-            var run = Rich().Play("drag InGame/Slot0 InGame/Slot1; wait 0.4; click Canvas/UnlockPage/ButtonShare");
+            var run = Seed.Rich().Play("drag InGame/Slot0 InGame/Slot1; wait 0.4; click Canvas/UnlockPage/ButtonShare");
             Assert.Contains("facebook: share https://example.com/merge-cars", run.Output);
             Assert.Contains("facebook: event ShareCurrentMaxCar_Succeeded", run.Output);
         }
@@ -158,7 +152,7 @@ namespace Game.Tests
         [Fact]
         public void Screen_TheCameraFitsEffectsDespawnAndTheShopListHidesRows()
         {
-            var run = Rich().Play(
+            var run = Seed.Rich().Play(
                 "tap InGame/Slot4; screen Canvas/QuickSlotBuy; click Canvas/QuickSlotBuy/ButtonQuit; screen EffectPool; wait 1; screen EffectPool; " +
                 "click Canvas/GamePage/BottomBar/ButtonShop; screen Canvas/ShopPage/Cars; drag 0 -2 0 3; wait 0.1; screen Canvas/ShopPage/Cars");
             Assert.Contains("Canvas/QuickSlotBuy/Content text:\"PURCHASE PARKING LOT?\"", run.Screen(0));
@@ -174,7 +168,7 @@ namespace Game.Tests
         public void Saving_ProgressLastsToTheNextRun()
         {
             const string Row = "Canvas/ShopPage/Backgrounds/Scroll/Content/BackgroundItem(Clone)";
-            var first = Rich().Play(
+            var first = Seed.Rich().Play(
                 "drag InGame/Slot0 InGame/Slot1; wait 0.4; click Canvas/UnlockPage/ButtonQuit; tap InGame/Slot1; tap InGame/Slot1; wait 0.4; click Canvas/GamePage/ButtonQuickBuy; " +
                 "click Canvas/GamePage/BottomBar/ButtonBackgroundShop; click " + Row + "[2]/BtnBuy; click " + Row + "[2]/BtnUse; click Canvas/ShopPage/ButtonQuit; " +
                 "click Canvas/GamePage/TopBar/ButtonPlayerInfor; slide Canvas/PlayerInfor/Settings/Music 0.3; click Canvas/PlayerInfor/ButtonQuit");

@@ -4,7 +4,7 @@ namespace Game.Tests
 {
     public class PlayTests
     {
-        const string Coins = "Canvas/GamePage/TopBar/CoinBar/TxtCoin";
+        const string Coins = HostRun.Coins;
 
         [Fact]
         public void NewGameMergesSendsTheCarToTheRoadAndEarnsCoins()

@@ -37,6 +37,12 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A run of a game past its tutorial, with coins and gems to spend.</summary>
+        public static HostRun Rich(Action more = null, string coins = "1000000")
+        {
+            return new HostRun(Write(() => { Finished(coins); more?.Invoke(); }));
+        }
+
         /// <summary>A game past its tutorial, with coins and gems to spend.</summary>
         public static void Finished(string coins = "1000000", int gems = 100)
         {
