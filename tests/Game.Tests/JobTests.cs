@@ -88,12 +88,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Trash_DeletesTheCar()
+        public void Trash_DeletesTheCarAndRestartsTheBonusTimer()
         {
-            var run = new HostRun().Play("drag InGame/Slot0 InGame/Trash; wait 0.4; screen InGame/Slot0");
+            var run = Seed.Rich().Play("wait 20; drag InGame/Slot0 InGame/Trash; wait 5; screen InGame/Slot0; wait 12; screen InGame/Slot0");
             Assert.Contains("sound: Trash", run.Output);
             Assert.Contains("facebook: event DeleteCar", run.Output);
-            Assert.DoesNotContain("InGame/Slot0/Car", run.Screen(-1));
+            Assert.Equal("InGame/Slot0/Bg image:SlotBg\nInGame/Slot0/PlusNotify image:PlusNotify\n", run.Screen(0));
+            Assert.Contains("InGame/Slot0/Box(Clone)", run.Screen(1));
         }
 
         [Fact]
