@@ -12,10 +12,10 @@ namespace DG.Tweening
     public delegate void TweenCallback();
     public delegate void TweenCallback<in T>(T value);
 
-    public enum LoopType { Restart, Yoyo, Incremental }
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, OutBack }
-    public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum LoopType { Restart, Yoyo }
+    public enum Ease { Linear, InOutSine, OutQuad, OutBack }
+    public enum PathType { CatmullRom }
+    public enum PathMode { Full3D }
 
     public class Tween
     {
@@ -85,11 +85,7 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InSine: return 1 - (float)Math.Cos(t * Math.PI / 2);
-                case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
                 case Ease.InOutSine: return -((float)Math.Cos(Math.PI * t) - 1) / 2;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - (float)Math.Pow(-2 * t + 2, 2) / 2;
                 case Ease.OutBack:
                     const float c1 = 1.70158f, c3 = c1 + 1;
                     return 1 + c3 * (float)Math.Pow(t - 1, 3) + c1 * (float)Math.Pow(t - 1, 2);

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Assets.SimpleAndroidNotifications
 {
-    public enum NotificationIcon { AppIcon, Bell, Clock, Coin, Heart, Message, Star }
+    public enum NotificationIcon { AppIcon }
 
     public static class NotificationManager
     {

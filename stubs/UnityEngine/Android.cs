@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         protected readonly string className;
 
@@ -24,7 +24,6 @@ namespace UnityEngine
         public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(methodName, args); }
         public T Get<T>(string fieldName) { return Answer<T>(fieldName, new object[0]); }
         public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName, new object[0]); }
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

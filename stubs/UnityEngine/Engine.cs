@@ -218,7 +218,7 @@ namespace UnityEngine
         }
 
         /// <summary>Runs a call on the next frame, before any Start or Update.</summary>
-        public static void OnNextFrame(Action action) { nextFrame.Add(action); }
+        internal static void OnNextFrame(Action action) { nextFrame.Add(action); }
 
         /// <summary>Every live game object, in creation order.</summary>
         public static IEnumerable<GameObject> AllObjects { get { return objects.Where(o => !o.destroyed); } }
@@ -246,7 +246,6 @@ namespace UnityEngine
                 case null: return Time.frameCount > waitFrame;
                 case WaitForSeconds _: return Time.time >= resumeAt;
                 case WaitForSecondsRealtime _: return Time.realtimeSinceStartup >= resumeAt;
-                case CustomYieldInstruction c: return !c.keepWaiting;
                 case AsyncOperation a: return a.isDone;
                 case Coroutine other: return other.done;
                 default: return Time.frameCount > waitFrame;

@@ -85,8 +85,6 @@ namespace UnityEngine
             Engine.Sync(this);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         internal Component AddComponentInternal(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
@@ -155,7 +153,6 @@ namespace UnityEngine
             get { return m_Enabled; }
             set { if (m_Enabled == value) return; m_Enabled = value; Engine.SyncBehaviour(this); }
         }
-        public bool isActiveAndEnabled { get { return m_Enabled && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour

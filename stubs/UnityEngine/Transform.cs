@@ -46,7 +46,6 @@ namespace UnityEngine
         }
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
         public Vector3 eulerAngles { get { return _localEuler; } set { _localEuler = value; } }
-        public Vector3 localEulerAngles { get { return _localEuler; } set { _localEuler = value; } }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -72,7 +71,6 @@ namespace UnityEngine
             _parent.children.Insert(Math.Max(0, Math.Min(index, _parent.children.Count)), this);
         }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         public Transform Find(string path)
         {
