@@ -21,6 +21,8 @@ static class Program
             else if (args[i] == "--scene") scene = args[i + 1];
         }
         Engine.SetPersistentDataPath(data);
+        string remote = System.IO.Path.Combine(AppContext.BaseDirectory, "Datas", "RemoteSettings.json");
+        Engine.SetRemoteSettings(System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, bool>>(System.IO.File.ReadAllText(remote)));
         Engine.RegisterScene("TestScene", Scenes.TestScene);
         Engine.RegisterScene("Loading", Scenes.Loading);
         Engine.RegisterScene("GameScene", Scenes.GameScene);

@@ -76,11 +76,18 @@ namespace UnityEngine
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
     }
 
+    /// <summary>The remote settings service: it holds the values the host hands it (Engine.SetRemoteSettings).</summary>
     public static class RemoteSettings
     {
-        static readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        static Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public static event Action Updated;
         public static bool GetBool(string key) { return bools.TryGetValue(key, out var v) && v; }
+
+        internal static void Set(Dictionary<string, bool> values)
+        {
+            bools = values;
+            Updated?.Invoke();
+        }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

@@ -30,6 +30,9 @@ namespace UnityEngine
         /// <summary>Sets the folder of the saved data; PlayerPrefs are read from it anew.</summary>
         public static void SetPersistentDataPath(string path) { Application.persistentDataPath = path; PlayerPrefs.Reload(); }
 
+        /// <summary>The values the remote settings service answers with.</summary>
+        public static void SetRemoteSettings(Dictionary<string, bool> values) { RemoteSettings.Set(values); }
+
         internal static string SceneName(int index) { return index >= 0 && index < buildList.Count ? buildList[index].Key : string.Empty; }
         internal static int SceneIndex(string name) { return buildList.FindIndex(s => s.Key == name); }
         internal static void RequestScene(int index)

@@ -209,6 +209,7 @@ namespace Game.Tests
                     continue;
                 }
                 Assert.Contains("InGame/Slot0/Car image:Hatchback", offer.Screen(-1));
+                Assert.Contains("ad: video", offer.Output);
                 break;
             }
         }

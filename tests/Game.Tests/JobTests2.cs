@@ -138,8 +138,10 @@ namespace Game.Tests
             var run = new HostRun().Play(
                 "screen Canvas; click Canvas/ButtonInterstitial; click Canvas/ButtonRewarded; click Canvas/ButtonTopBanner; click Canvas/ButtonBottomBanner; " +
                 "click Canvas/ButtonHideBanner; click Canvas/ButtonStandardEvents; click Canvas/ButtonLogEvent", "AdsDemo");
-            Assert.Contains("Canvas/ButtonInterstitial image:ButtonInterstitial button:off", run.Screen(0));
+            Assert.Contains("Canvas/ButtonInterstitial image:ButtonInterstitial button:on", run.Screen(0));
             Assert.Contains("Canvas/ButtonRewarded image:ButtonRewarded button:on", run.Screen(0));
+            Assert.Contains("ad: video", run.Output);
+            Assert.Contains("facebook: event InterstitialClosed 1", run.Output);
             Assert.Contains("ad: rewardedVideo", run.Output);
             Assert.Contains("facebook: event RewardedFinished 1", run.Output);
             Assert.Contains("ad: banner banner TOP_CENTER", run.Output);

@@ -218,6 +218,15 @@ namespace Game.Tests
                 buy.onClick.Invoke();
                 frames(2);
                 Assert.Equal(120, GameController.Instance.TotalGem);
+
+                UiManager.Instance.ShopIAP.OpenTab(1);
+                frames(0.1f);
+                var removeAds = UnityEngine.Object.FindObjectOfType<ButtonRemoveAds>().transform.Find("ButtonBuy").GetComponent<UnityEngine.UI.Button>();
+                UnityEngine.Purchasing.UnityPurchasing.ApproveNextPurchaseForTest();
+                removeAds.onClick.Invoke();
+                frames(0.1f);
+                Assert.False(FMod.Ads.EnableInterAndBanner);
+                Assert.False(removeAds.interactable);
             });
         }
 
