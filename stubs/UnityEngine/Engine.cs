@@ -232,13 +232,12 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal readonly MonoBehaviour owner;
         internal bool done;
         object wait;
         int waitFrame;
         float resumeAt;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
+        internal Coroutine(IEnumerator routine) { stack.Push(routine); }
 
         internal bool Ready(bool endOfFrame)
         {

@@ -90,19 +90,13 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             SerializationRules.FillNew(c);
-            if (type == typeof(RectTransform) && components.Count > 0 && components[0] is Transform old && !(old is RectTransform))
-            {
-                ((Transform)c).CopyPlacement(old);
-                components[0] = c;
-            }
-            else components.Add(c);
+            components.Add(c);
             if (c is Behaviour b) Engine.behaviours.Add(b);
             return c;
         }
 
         public Component AddComponent(Type type)
         {
-            if (type == typeof(RectTransform) && transform is RectTransform) return transform;
             var c = AddComponentInternal(type);
             if (c is Behaviour b) Engine.SyncBehaviour(b);
             return c;
@@ -166,7 +160,7 @@ namespace UnityEngine
                 Debug.LogWarning("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine(this, routine);
+            var co = new Coroutine(routine);
             coroutines.Add(co);
             co.Step();
             return co;

@@ -14,14 +14,6 @@ namespace UnityEngine
         [SerializeField] internal Vector3 _localScale = Vector3.one;
         [SerializeField] internal Vector3 _localEuler;
 
-        internal virtual void CopyPlacement(Transform from)
-        {
-            _localPosition = from._localPosition; _localScale = from._localScale; _localEuler = from._localEuler;
-            _parent = from._parent; children = from.children;
-            if (_parent != null) _parent.children[_parent.children.IndexOf(from)] = this;
-            foreach (var c in children) c._parent = this;
-        }
-
         public Transform parent { get { return _parent; } set { SetParent(value); } }
         public Transform root { get { return _parent == null ? this : _parent.root; } }
         public int childCount { get { return children.Count; } }
