@@ -276,9 +276,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Ufo_PopupRewardCostsThreeGems()
+        public void Ufo_FliesInAndItsRewardCostsThreeGems()
         {
-            var run = Seed.Rich().Play("drag InGame/Slot0 InGame/Trash; wait 0.4; drag InGame/Slot1 InGame/Trash; wait 0.4; click Canvas/UFO/Craft; screen Canvas/UFOPage; click Canvas/UFOPage/ButtonGem; wait 1; screen");
+            var run = Seed.Rich().Play("wait 1200; drag InGame/Slot0 InGame/Trash; wait 0.4; drag InGame/Slot1 InGame/Trash; wait 0.4; click Canvas/UFO/Craft; screen Canvas/UFOPage; click Canvas/UFOPage/ButtonGem; wait 1; screen");
+            Assert.Contains("facebook: event ShowUFO 1", run.Output);
             Assert.Contains("facebook: event ShowUFOPopup", run.Output);
             Assert.Contains("facebook: event GotUFOReward", run.Output);
             Assert.Equal(97, run.Saved.Int["TotalGems"]);
