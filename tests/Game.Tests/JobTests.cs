@@ -292,7 +292,7 @@ namespace Game.Tests
         public void Purchases_ShowStorePricesAndTheStoreAnswersUnpaid()
         {
             var run = Seed.Rich().Play(
-                "click Canvas/GamePage/TopBar/GemBar/ButtonGemShop; screen Canvas/ShopIAP/Gems; click Canvas/ShopIAP/Gems/Scroll/Content/GemItem(Clone)[0]/ButtonBuy; screen Canvas/Notify; wait 0.1; screen Canvas/Notify; " +
+                "click Canvas/GamePage/TopBar/GemBar/ButtonGemShop; screen Canvas/ShopIAP/Gems; click Canvas/ShopIAP/Gems/Scroll/Content/GemItem(Clone)[0]/ButtonBuy; screen Canvas/Notify; " +
                 "click Canvas/ShopIAP/Tabs/TabDeals; screen Canvas/ShopIAP/Deals; click Canvas/ShopIAP/Deals/RemoveAds/ButtonBuy; wait 0.1; click Canvas/ShopIAP/Deals/RemoveAds/ButtonRestore");
             Assert.Contains("Canvas/ShopIAP/Gems/Scroll/Content/GemItem(Clone)/ButtonBuy/Price text:\"$0.99\"", run.Output);
             Assert.Contains("Purchasing product asychronously: 'fm07_gems_20'", run.Output);
