@@ -28,7 +28,7 @@ public class CareerPopup : MonoBehaviour
 
     void UpdateInfor()
     {
-        TxtLevel.text = GameController.Instance.PlayerExp.ToString();
+        TxtLevel.text = (GameController.Instance.PlayerExp + 1).ToString();
         TxtIncome.text = BigNumberString.ToBigNumberString(GameController.Instance.GetTotalIncome());
     }
 

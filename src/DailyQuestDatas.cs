@@ -69,6 +69,7 @@ public class DailyQuestDatas
         {
             PlayerPrefsUtility.SetEncryptedString(nameof(DailyQuestDatas), string.Empty);
             PlayerPrefs.SetString(nameof(DailyQuestData), System.DateTime.Now.ToShortDateString());
+            PlayerPrefs.SetInt(GameDefine.IsGiftClaim, 0);
             Debug.Log("Reset daily");
         }
     }

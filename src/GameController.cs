@@ -790,7 +790,7 @@ public class GameController : MonoBehaviour
                              {
                                  slot2.SetLevelUp();
 
-                                 AddExp(GameData.Instance.GetCarInforByLevel(slot1.CarData.Level).Exp);
+                                 AddExp(GameData.Instance.GetCarInforByLevel(newlevel).Exp);
 
                                  // This only clears the captured local. slot2 is still used after
                                  // the branch, so the deselect and SetEmpty calls below run before
@@ -837,7 +837,7 @@ public class GameController : MonoBehaviour
                                 {
                                     slot2.IsLock = false;
                                     slot2.SetLevelUp();
-                                    AddExp(GameData.Instance.GetCarInforByLevel(slot1.CarData.Level).Exp);
+                                    AddExp(GameData.Instance.GetCarInforByLevel(newlevel).Exp);
                                     slot2 = null;
                                     GameData.Instance.CarData.Save();
                                     NumSlotHasCar--;

@@ -71,6 +71,12 @@ namespace Game.Tests
             Assert.Contains("InGame/Slot4/Car image:Starship", board);
             Assert.DoesNotContain("NewCar_40", run.Output);
             Assert.Equal("8", run.Saved.String["PlayerExProgress"]);
+
+            // A quick buy into the emptied slot before the merge animation ends: the merge still pays a Mini's exp.
+            var bought = Seed.Rich(() => { Seed.Cars(4, 1, 1, 0, 0); PlayerPrefs.SetInt("MaxLevelCar", 5); }).Play(
+                "drag InGame/Slot0 InGame/Slot1; click Canvas/GamePage/ButtonQuickBuy; wait 1; screen InGame/Slot0");
+            Assert.Contains("InGame/Slot0/Car image:Scooter", bought.Output);
+            Assert.Equal("13", bought.Saved.String["PlayerExProgress"]);
         }
 
         [Fact]

@@ -72,7 +72,7 @@ namespace Game.Tests
                 "slide Canvas/PlayerInfor/Settings/Sound 0.5; click Canvas/PlayerInfor/Settings/ReduceAnimation; click Canvas/PlayerInfor/Settings/Notification; " +
                 "click Canvas/PlayerInfor/Tabs/TabCareer; screen Canvas/PlayerInfor/Career; click Canvas/PlayerInfor/ButtonQuit; click Canvas/GamePage/ButtonQuickBuy");
             Assert.Contains("Canvas/PlayerInfor/Settings/Music slider:1", run.Screen(0));
-            Assert.Equal("0", HostRun.TextIn(run.Screen(1), "Canvas/PlayerInfor/Career/Level"));
+            Assert.Equal("1", HostRun.TextIn(run.Screen(1), "Canvas/PlayerInfor/Career/Level"));
             Assert.Equal("2", HostRun.TextIn(run.Screen(1), "Canvas/PlayerInfor/Career/Income"));
             Assert.Contains("sound: ButtonPress 0.5", run.Output);
             var saved = run.Saved;

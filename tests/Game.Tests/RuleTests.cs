@@ -134,11 +134,13 @@ namespace Game.Tests
                 Assert.Equal(3, sameDay.Datas[0].Count);
                 Assert.True(sameDay.Datas[1].Claimed);
 
+                PlayerPrefs.SetInt("IsGiftClaim", 1);
                 PlayerPrefs.SetString("DailyQuestData", DateTime.Now.AddDays(-1).ToShortDateString());
                 var nextDay = new DailyQuestDatas();
                 nextDay.Load(5);
                 Assert.Equal(5, nextDay.Datas.Count);
                 Assert.All(nextDay.Datas, d => Assert.True(d.Count == 0 && !d.Claimed && !d.IsCompeted));
+                Assert.Equal(0, PlayerPrefs.GetInt("IsGiftClaim", 0));
             });
         }
 
