@@ -19,6 +19,7 @@ static class Program
         {
             if (args[i] == "--data") data = args[i + 1];
             else if (args[i] == "--scene") scene = args[i + 1];
+            else if (args[i] == "--screen") { Engine.SetScreen(int.Parse(args[i + 1]), int.Parse(args[i + 2])); i++; }
         }
         Engine.SetPersistentDataPath(data);
         string remote = System.IO.Path.Combine(AppContext.BaseDirectory, "Datas", "RemoteSettings.json");
@@ -101,9 +102,11 @@ static class Program
                 {
                     var go = Find(words[1]);
                     var data = new PointerEventData { position = Camera.main.WorldToScreenPoint(go.transform.position) };
-                    go.GetComponent<IPointerDownHandler>().OnPointerDown(data);
+                    var down = go.GetComponent<IPointerDownHandler>();
+                    if (down == null) { Console.WriteLine("press: " + words[1] + " has no pointer handler"); break; }
+                    down.OnPointerDown(data);
                     Frames(Num(words[2]));
-                    go.GetComponent<IPointerUpHandler>().OnPointerUp(data);
+                    go.GetComponent<IPointerUpHandler>()?.OnPointerUp(data);
                     Frame();
                     break;
                 }
@@ -119,7 +122,9 @@ static class Program
             case "resume": Engine.Broadcast("OnApplicationPause", false); Frame(); break;
             case "unfocus": Engine.Broadcast("OnApplicationFocus", false); Frame(); break;
             case "focus": Engine.Broadcast("OnApplicationFocus", true); Frame(); break;
+            case "skipad": UnityEngine.Advertisements.Advertisement.SkipNextAd(); break;
             case "screen": PrintScreen(arg); break;
+            case "where": Where(arg); break;
             default: Console.WriteLine("error: unknown command " + words[0]); break;
         }
     }
@@ -175,6 +180,27 @@ static class Program
     }
 
     static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+
+    /// <summary>The object's rectangle on the screen in pixels, a renderer's texture offset, and the camera.</summary>
+    static void Where(string path)
+    {
+        var t = Find(path).transform;
+        Vector3 half = Vector3.zero, center = t.position, s = t.lossyScale;
+        var renderer = t.GetComponent<Renderer>();
+        if (t is RectTransform rt)
+        {
+            var r = rt.rect;
+            half = new Vector3(r.width * s.x / 2, r.height * s.y / 2, 0);
+            center += new Vector3((r.x + r.width / 2) * s.x, (r.y + r.height / 2) * s.y, 0);
+        }
+        else if (renderer is SpriteRenderer sr && sr.sprite != null)
+            half = new Vector3(sr.sprite.rect.width * s.x / 200, sr.sprite.rect.height * s.y / 200, 0);
+        var cam = Camera.main;
+        Vector3 a = cam.WorldToScreenPoint(center - half), b = cam.WorldToScreenPoint(center + half);
+        Console.WriteLine(path + " screen x:" + a.x.ToString("0") + ".." + b.x.ToString("0") + " y:" + a.y.ToString("0") + ".." + b.y.ToString("0")
+            + (renderer != null ? " offset:" + renderer.material.mainTextureOffset : ""));
+        Console.WriteLine("camera size:" + cam.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture) + " position:" + (Vector2)cam.transform.position);
+    }
 
     static void PrintScreen(string under)
     {

@@ -136,7 +136,10 @@ static class Scenes
                 Renderer(l, row.Name + layer, 640, 360);
                 Add<BackgroundScroll>(l);
             }
-            Add<ParallaxTexScroller>(bg.transform.GetChild(0).gameObject);
+            // A far layer that follows the camera's x, apart from the layers that BackgroundScroll moves.
+            var far = World("Far", bg.transform);
+            Renderer(far, row.Name + "Far", 640, 360);
+            Add<ParallaxTexScroller>(far);
             bgManager.Backgrounds.Add(bg);
         }
 
@@ -242,6 +245,8 @@ static class Scenes
         var gp = Add<GamePage>(Obj("GamePage", canvas, 0, 0, 1080, 1920));
         ui.GamePage = gp;
         var top = Obj("TopBar", gp.gameObject, 0, 880, 1080, 160);
+        var topRect = (RectTransform)top.transform;
+        topRect.anchorMin = topRect.anchorMax = new Vector2(0.5f, 1);
         Add<AnchorFollowDevice>(top).Anchor = new Vector3(0, -60, 0);
         Set(gp, "_txtPlayerLevel", Txt("TxtLevel", top, "1", -470, 0));
         var expBar = Obj("ExpBar", top, -280, 0, 250, 40);
@@ -319,10 +324,14 @@ static class Scenes
         ui.PlayerInfor = PlayerInfor(canvas);
 
         // The UFO that may fly over the game.
-        var ufo = Obj("UFO", canvas, 0, 300, 1000, 600);
+        // The craft is anchored at the area's right edge: it waits at (100, 0), past the screen's edge.
+        var ufo = Obj("UFO", canvas, 0, 300, 1080, 600);
         var ufoController = Add<UFOController>(ufo);
         Set(ufoController, "_rect", ufo.transform);
-        var craft = Btn("Craft", ufo, ufoController, "OnClickUFO", null, 100, 0);
+        var craft = Btn("Craft", ufo, ufoController, "OnClickUFO");
+        var craftRect = (RectTransform)craft.transform;
+        craftRect.anchorMin = craftRect.anchorMax = new Vector2(1, 0.5f);
+        craftRect.anchoredPosition = new Vector2(100, 0);
         Set(ufoController, "_ufoTransform", craft.transform);
         ui.UFOController = ufoController;
 
@@ -465,6 +474,10 @@ static class Scenes
         var cars = Add<CarShopGroup>(page.TabController.ContentTabs[0]);
         var row = List(cars.gameObject, "CarShopItem", out var carContainer);
         var scroll = carContainer.parent.gameObject;
+        // The content grows down from the top of the list as rows are added.
+        var content = (RectTransform)carContainer;
+        content.pivot = content.anchorMin = content.anchorMax = new Vector2(0.5f, 1);
+        content.anchoredPosition = Vector2.zero;
         Add<ContentSizeFitter>(carContainer.gameObject);
         Add<VerticalLayoutGroup>(carContainer.gameObject);
         var hidden = Add<ScrollContentHidden>(scroll);
@@ -755,7 +768,9 @@ static class Scenes
         button.Bg = Add<Image>(go);
         button.Bg.sprite = Spr("Switch");
         Add<Button>(go);
+        // The knob is placed from the switch's left edge.
         button.Rect = (RectTransform)Img("Knob", go, "Knob", 0, 0, 80, 80).transform;
+        button.Rect.pivot = button.Rect.anchorMin = button.Rect.anchorMax = new Vector2(0, 0.5f);
         button.OnCollor = new Color(0.3f, 0.8f, 0.3f);
         button.OffColor = new Color(0.5f, 0.5f, 0.5f);
         return button;

@@ -1,5 +1,6 @@
 // Stand-in for Unity Ads, an ad service (plain stand-in): nothing is fetched or shown. Show prints
-// the placement and reports a finished ad on the next frame; banner calls print what they do.
+// the placement and pauses the application as a full-screen ad does; on the next frame it reports a
+// finished ad (skipped after the host's `skipad`) and resumes. Banner calls print what they do.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -21,12 +22,21 @@ namespace UnityEngine.Advertisements
 
         public static bool IsReady(string placementId) { return isInitialized; }
 
+        static bool skipNext;
+
+        /// <summary>The next ad is closed before its end and reports Skipped.</summary>
+        public static void SkipNextAd() { skipNext = true; }
+
         public static void Show(string placementId, ShowOptions showOptions)
         {
             Console.WriteLine("ad: " + placementId);
+            var result = skipNext ? ShowResult.Skipped : ShowResult.Finished;
+            skipNext = false;
+            Engine.Broadcast("OnApplicationPause", true);
             Engine.OnNextFrame(() =>
             {
-                if (showOptions != null && showOptions.resultCallback != null) showOptions.resultCallback(ShowResult.Finished);
+                if (showOptions != null && showOptions.resultCallback != null) showOptions.resultCallback(result);
+                Engine.Broadcast("OnApplicationPause", false);
             });
         }
 

@@ -33,6 +33,9 @@ namespace UnityEngine
         /// <summary>The values the remote settings service answers with.</summary>
         public static void SetRemoteSettings(Dictionary<string, bool> values) { RemoteSettings.Set(values); }
 
+        /// <summary>The screen's size in pixels (1080 x 1920 unless the host sets another).</summary>
+        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
+
         internal static string SceneName(int index) { return index >= 0 && index < buildList.Count ? buildList[index].Key : string.Empty; }
         internal static int SceneIndex(string name) { return buildList.FindIndex(s => s.Key == name); }
         internal static void RequestScene(int index)

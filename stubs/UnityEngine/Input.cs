@@ -25,8 +25,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get { return 1080; } }
-        public static int height { get { return 1920; } }
+        public static int width { get; internal set; } = 1080;
+        public static int height { get; internal set; } = 1920;
         public static int sleepTimeout { get; set; }
     }
 

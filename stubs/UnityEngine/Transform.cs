@@ -82,13 +82,29 @@ namespace UnityEngine
     {
         [SerializeField] private Vector2 _sizeDelta = new Vector2(100, 100);
         [SerializeField] private Vector2 _pivot = new Vector2(0.5f, 0.5f);
+        [SerializeField] private Vector2 _anchorMin = new Vector2(0.5f, 0.5f);
+        [SerializeField] private Vector2 _anchorMax = new Vector2(0.5f, 0.5f);
 
         public Vector2 sizeDelta { get { return _sizeDelta; } set { _sizeDelta = value; } }
         public Vector2 pivot { get { return _pivot; } set { _pivot = value; } }
+        public Vector2 anchorMin { get { return _anchorMin; } set { _anchorMin = value; } }
+        public Vector2 anchorMax { get { return _anchorMax; } set { _anchorMax = value; } }
+
+        /// <summary>The anchor point in the parent's local space, from which anchoredPosition is measured.</summary>
+        Vector2 AnchorPoint
+        {
+            get
+            {
+                if (!(parent is RectTransform p)) return Vector2.zero;
+                Rect r = p.rect;
+                return new Vector2(r.x + r.width * (_anchorMin.x + (_anchorMax.x - _anchorMin.x) * _pivot.x),
+                    r.y + r.height * (_anchorMin.y + (_anchorMax.y - _anchorMin.y) * _pivot.y));
+            }
+        }
         public Vector2 anchoredPosition
         {
-            get { return localPosition; }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+            get { return (Vector2)localPosition - AnchorPoint; }
+            set { Vector2 a = AnchorPoint; localPosition = new Vector3(a.x + value.x, a.y + value.y, localPosition.z); }
         }
         public Rect rect { get { return new Rect(-_pivot.x * _sizeDelta.x, -_pivot.y * _sizeDelta.y, _sizeDelta.x, _sizeDelta.y); } }
     }

@@ -83,12 +83,14 @@ namespace UnityEngine.UI
         public Vector2 velocity;
         public RectTransform content;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-        [NonSerialized] Vector3 last = new Vector3(float.NaN, 0, 0);
+        [NonSerialized] Vector3 last = new Vector3(float.NaN, 0, 0), lastSize;
 
+        /// <summary>Raised when the content moves or changes size, as after rows are added.</summary>
         void LateUpdate()
         {
-            if (content == null || content.localPosition == last) return;
+            if (content == null || (content.localPosition == last && content.sizeDelta == lastSize)) return;
             last = content.localPosition;
+            lastSize = content.sizeDelta;
             onValueChanged.Invoke(Vector2.zero);
         }
     }
@@ -98,7 +100,18 @@ namespace UnityEngine.UI
         public float matchWidthOrHeight;
     }
 
-    public class ContentSizeFitter : Behaviour { }
+    /// <summary>Fits the rect's height to its active children, as a vertical layout's preferred size.</summary>
+    public class ContentSizeFitter : Behaviour
+    {
+        void LateUpdate()
+        {
+            var rt = (RectTransform)transform;
+            float height = 0;
+            foreach (Transform child in transform)
+                if (child.gameObject.activeSelf && child is RectTransform c) height += c.sizeDelta.y;
+            rt.sizeDelta = new Vector2(rt.sizeDelta.x, height);
+        }
+    }
 
     /// <summary>Stacks the active children from the top of the rect down, each by its height.</summary>
     public class VerticalLayoutGroup : Behaviour
@@ -106,7 +119,7 @@ namespace UnityEngine.UI
         void LateUpdate()
         {
             var rt = (RectTransform)transform;
-            float y = rt.sizeDelta.y / 2;
+            float y = rt.rect.y + rt.rect.height;
             foreach (Transform child in transform)
             {
                 if (!child.gameObject.activeSelf || !(child is RectTransform c)) continue;

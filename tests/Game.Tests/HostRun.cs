@@ -57,7 +57,7 @@ namespace Game.Tests
             return sections[n < 0 ? sections.Count + n : n].ToString();
         }
 
-        public HostRun Play(string commands, string scene = null, Dictionary<string, string> env = null)
+        public HostRun Play(string commands, string scene = null, Dictionary<string, string> env = null, params string[] args)
         {
             var psi = new ProcessStartInfo("dotnet")
             {
@@ -74,6 +74,7 @@ namespace Game.Tests
                 psi.ArgumentList.Add("--scene");
                 psi.ArgumentList.Add(scene);
             }
+            foreach (var arg in args) psi.ArgumentList.Add(arg);
             if (env != null) foreach (var pair in env) psi.Environment[pair.Key] = pair.Value;
             using (var p = Process.Start(psi))
             {

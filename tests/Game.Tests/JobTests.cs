@@ -151,11 +151,16 @@ namespace Game.Tests
                 Seed.OnRoad(0);
                 Seed.AwaySeconds(100);
                 PlayerPrefs.SetFloat("X2TimeCountDown", 600);
-            }).Play("screen Canvas/OfflineEarningPage; click Canvas/OfflineEarningPage/ButtonX3; wait 2");
-            Assert.Contains("Canvas/OfflineEarningPage/Value text:\"30\"", run.Output);
+            }).Play("screen Canvas/OfflineEarningPage; skipad; click Canvas/OfflineEarningPage/ButtonX2; wait 0.1; pause; resume; screen Canvas/OfflineEarningPage; " +
+                "click Canvas/OfflineEarningPage/ButtonX3; wait 2");
+            // The ad closed early pays nothing; the return after it is an offline return again, from the quit time the page keeps.
+            Assert.Contains("ad: rewardedVideo", run.Output);
+            Assert.Equal(2, run.Output.Split("facebook: event ShowOfflineEarning").Length - 1);
+            Assert.Equal("30", HostRun.TextIn(run.Screen(0), "Canvas/OfflineEarningPage/Value"));
+            Assert.Equal("30", HostRun.TextIn(run.Screen(1), "Canvas/OfflineEarningPage/Value"));
             Assert.Equal(1000090, double.Parse(run.Saved.String["TotalCoins"]));
             Assert.Equal(97, run.Saved.Int["TotalGems"]);
-            Assert.InRange(run.Saved.Float["X2TimeCountDown"], 490, 500.5);
+            Assert.InRange(run.Saved.Float["X2TimeCountDown"], 390, 400.5);
         }
 
         [Fact]
@@ -191,7 +196,7 @@ namespace Game.Tests
         {
             var run = Seed.Rich(() => PlayerPrefs.SetInt("MaxLevelCar", 10)).Play(
                 "drag InGame/Slot0 InGame/Trash; wait 0.4; drag InGame/Slot1 InGame/Trash; wait 0.4; click Canvas/GamePage/BottomBar/ButtonShop; screen Canvas/ShopPage; " +
-                "click " + CarRow + "[0]/ButtonCoin; click " + CarRow + "[7]/ButtonGem; wait 1; screen");
+                "click " + CarRow + "[0]/ButtonCoin; screen " + CarRow + "[0]; drag 0 -2 0 3; wait 0.1; click " + CarRow + "[7]/ButtonGem; wait 1; screen");
             var shop = run.Screen(0);
             Assert.Contains(CarRow + "/ButtonCoin ", shop);
             Assert.Contains(CarRow + "/ButtonFree ", shop);
@@ -200,7 +205,7 @@ namespace Game.Tests
             var end = run.Screen(-1);
             Assert.Contains("InGame/Slot0/Box(Clone) image:UfoBox", end);
             Assert.Contains("InGame/Slot1/Box(Clone) image:UfoBox", end);
-            Assert.Contains(CarRow + "/ButtonCoin/Price text:\"43\"", end);
+            Assert.Contains(CarRow + "/ButtonCoin/Price text:\"43\"", run.Screen(1));
             Assert.Equal(74, run.Saved.Int["TotalGems"]);
 
             // A coin buy far below the best may offer two levels up for an ad (a 50% roll).
@@ -284,7 +289,8 @@ namespace Game.Tests
         [Fact]
         public void Ufo_FliesInAndItsRewardCostsThreeGems()
         {
-            var run = Seed.Rich().Play("wait 1200; drag InGame/Slot0 InGame/Trash; wait 0.4; drag InGame/Slot1 InGame/Trash; wait 0.4; click Canvas/UFO/Craft; screen Canvas/UFOPage; click Canvas/UFOPage/ButtonGem; wait 1; screen");
+            var run = Seed.Rich().Play("where Canvas/UFO/Craft; wait 1200; drag InGame/Slot0 InGame/Trash; wait 0.4; drag InGame/Slot1 InGame/Trash; wait 0.4; click Canvas/UFO/Craft; screen Canvas/UFOPage; click Canvas/UFOPage/ButtonGem; wait 1; screen");
+            Assert.True(int.Parse(System.Text.RegularExpressions.Regex.Match(run.Output, @"Canvas/UFO/Craft screen x:(-?\d+)").Groups[1].Value) >= 1080, "the waiting craft is on screen");
             Assert.Contains("facebook: event ShowUFO 1", run.Output);
             Assert.Contains("facebook: event ShowUFOPopup", run.Output);
             Assert.Contains("facebook: event GotUFOReward", run.Output);

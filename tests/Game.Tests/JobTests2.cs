@@ -137,13 +137,14 @@ namespace Game.Tests
         {
             var run = new HostRun().Play(
                 "screen Canvas; click Canvas/ButtonInterstitial; click Canvas/ButtonRewarded; click Canvas/ButtonTopBanner; click Canvas/ButtonBottomBanner; " +
-                "click Canvas/ButtonHideBanner; click Canvas/ButtonStandardEvents; click Canvas/ButtonLogEvent", "AdsDemo");
+                "click Canvas/ButtonHideBanner; click Canvas/ButtonStandardEvents; click Canvas/ButtonLogEvent; skipad; click Canvas/ButtonRewarded; wait 0.1", "AdsDemo");
             Assert.Contains("Canvas/ButtonInterstitial image:ButtonInterstitial button:on", run.Screen(0));
             Assert.Contains("Canvas/ButtonRewarded image:ButtonRewarded button:on", run.Screen(0));
             Assert.Contains("ad: video", run.Output);
             Assert.Contains("facebook: event InterstitialClosed 1", run.Output);
             Assert.Contains("ad: rewardedVideo", run.Output);
             Assert.Contains("facebook: event RewardedFinished 1", run.Output);
+            Assert.Contains("facebook: event RewardedClosed 1", run.Output);
             Assert.Contains("ad: banner banner TOP_CENTER", run.Output);
             Assert.Contains("ad: banner banner BOTTOM_CENTER", run.Output);
             Assert.Contains("ad: banner hidden", run.Output);
@@ -155,14 +156,19 @@ namespace Game.Tests
         public void Screen_TheCameraFitsEffectsDespawnAndTheShopListHidesRows()
         {
             var run = Seed.Rich().Play(
-                "tap InGame/Slot4; screen Canvas/QuickSlotBuy; click Canvas/QuickSlotBuy/ButtonQuit; screen EffectPool; wait 1; screen EffectPool; " +
-                "click Canvas/GamePage/BottomBar/ButtonShop; screen Canvas/ShopPage/Cars; drag 0 -2 0 3; wait 0.1; screen Canvas/ShopPage/Cars");
+                "where Backgrounds/City/Sky; tap InGame/Slot4; screen Canvas/QuickSlotBuy; click Canvas/QuickSlotBuy/ButtonQuit; screen EffectPool; wait 1; screen EffectPool; " +
+                "where Backgrounds/City/Sky; click Canvas/GamePage/BottomBar/ButtonShop; wait 0.1; screen Canvas/ShopPage/Cars; drag 0 -2 0 3; wait 0.1; screen Canvas/ShopPage/Cars",
+                null, null, "--screen", "1080", "2340");
+            Assert.Contains("camera size:10.5 ", run.Output);
+            var sky = System.Text.RegularExpressions.Regex.Matches(run.Output, @"Sky screen .* offset:\((.*), 0\)").Select(m => float.Parse(m.Groups[1].Value)).ToList();
+            Assert.True(sky[1] - sky[0] >= 2, "the sky did not scroll");
             Assert.Contains("Canvas/QuickSlotBuy/Content text:\"PURCHASE PARKING LOT?\"", run.Screen(0));
             Assert.Contains("EffectPool/TapEffect(Clone) sprite:TapEffect", run.Screen(1));
             Assert.DoesNotContain("TapEffect(Clone)", run.Screen(2));
-            int before = run.Screen(3).Split('\n').Count(l => l.Contains("CarShopItem(Clone)/Name "));
+            var first = run.Screen(3).Split('\n').Where(l => l.Contains("CarShopItem(Clone)/Name ")).ToList();
             int after = run.Screen(4).Split('\n').Count(l => l.Contains("CarShopItem(Clone)/Name "));
-            Assert.Equal(40, before);
+            Assert.InRange(first.Count, 1, 10);
+            Assert.Contains("SCOOTER", first[0]);
             Assert.InRange(after, 1, 10);
         }
 
