@@ -42,6 +42,7 @@ public class ButtonQuickBuy : MonoBehaviour
         {
             UpdateTxtPrice();
             UpdateSprite();
+            UpdatePrice();
         };
         OnShopCarBuy += OnShopCarBuyUpdate;
     }
@@ -141,8 +142,8 @@ public class ButtonQuickBuy : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the price from GetCoinPriceByLevel, not from curPrice. The two can differ once the buy
-    /// counter for this level is above zero.
+    /// Shows the price from GetCoinPriceByLevel, not from curPrice; UpdatePrice brings curPrice to
+    /// the same count.
     /// </summary>
     private void UpdateTxtPrice()
     {

@@ -158,8 +158,6 @@ public class CarShopItem : MonoBehaviour
             GameController.Instance.TotalCoin -= priceByLevel;
             OnBuyCarComplete(ShopUnit.Coin);
             ButtonQuickBuy.OnShopCarBuy(Index);
-            UpdateCoinPrice();
-            ButtonQuickBuy.OnPriceChange?.Invoke();
             UiManager.Instance.ComboBar.AddPoints(10);
         }
     }
@@ -250,6 +248,8 @@ public class CarShopItem : MonoBehaviour
         {
             quick.Count++;
             GameData.Instance.QuickBuyDatas.Save();
+            UpdateCoinPrice();
+            ButtonQuickBuy.OnPriceChange?.Invoke();
         }
         
         SoundController.Instance.PlaySoundEffect(SoundController.Instance.Buy);

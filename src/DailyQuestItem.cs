@@ -98,6 +98,7 @@ public class DailyQuestItem : MonoBehaviour
             var datas = GameData.Instance.DailyQuestDatas;
             // Marks the quest claimed and no longer waiting, then saves before the group is told,
             // so the all-claimed check sees this claim.
+            bool wasCompleted = datas.Datas[Index].IsCompeted;
             datas.Datas[Index].Claimed = true;
             datas.Datas[Index].IsCompeted = false;
             datas.Datas[Index].Count = Infor.Target;
@@ -117,7 +118,8 @@ public class DailyQuestItem : MonoBehaviour
                 int finishTime = GameData.Instance.DailyQuestDatas.Datas.Count(s => s.Claimed);
                 MyAnalytics.Instance.LogFinishDailyQuest(finishTime, transform.GetSiblingIndex());
             }
-            GameData.Instance.DailyQuestDatas.NumQuestAvabile--;
+            // A skip claims a quest that was never counted as waiting.
+            if (wasCompleted) GameData.Instance.DailyQuestDatas.NumQuestAvabile--;
             SoundExt.PlaySound(SoundController.Instance.AddDiamond);
         });
     }

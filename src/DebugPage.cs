@@ -44,6 +44,7 @@ public class DebugPage : MonoBehaviour
     public void ResetQuickBuyData()
     {
         GameData.Instance.QuickBuyDatas.ResetData();
+        ButtonQuickBuy.OnPriceChange?.Invoke();
     }
 
     public void ButtonX2CoinClick()

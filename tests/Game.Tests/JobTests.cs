@@ -109,11 +109,15 @@ namespace Game.Tests
             var poor = new HostRun().Play("drag InGame/Slot0 InGame/Trash; wait 0.4; click Canvas/GamePage/ButtonQuickBuy; screen Canvas/Notify");
             Assert.Equal("Not Enough Coins!", poor.Text(Notice));
 
-            var run = Seed.Rich().Play("click Canvas/GamePage/ButtonQuickBuy; screen Canvas/Notify; drag InGame/Slot0 InGame/Trash; wait 0.4; click Canvas/GamePage/ButtonQuickBuy; wait 1; screen");
+            // A shop buy of the same car raises the quick-buy price that is shown and taken.
+            var run = Seed.Rich().Play("click Canvas/GamePage/ButtonQuickBuy; screen Canvas/Notify; drag InGame/Slot0 InGame/Trash; wait 0.4; click Canvas/GamePage/ButtonQuickBuy; wait 1; screen; " +
+                "drag InGame/Slot1 InGame/Trash; wait 0.4; drag InGame/Slot2 InGame/Trash; wait 0.4; click Canvas/GamePage/BottomBar/ButtonShop; click " + CarRow + "[0]/ButtonCoin; " +
+                "click Canvas/ShopPage/ButtonQuit; screen Canvas/GamePage/ButtonQuickBuy/Price; click Canvas/GamePage/ButtonQuickBuy; wait 1");
             Assert.Contains("Canvas/Notify/NotifyItem/Text text:\"No More Parking Lot!\"", run.Output);
-            Assert.Contains("InGame/Slot0/Car image:Scooter", run.Screen(-1));
-            Assert.Equal("43", run.Text("Canvas/GamePage/ButtonQuickBuy/Price"));
-            Assert.Equal("999960", run.Saved.String["TotalCoins"]);
+            Assert.Contains("InGame/Slot0/Car image:Scooter", run.Screen(1));
+            Assert.Equal("43", HostRun.TextIn(run.Screen(1), "Canvas/GamePage/ButtonQuickBuy/Price"));
+            Assert.Equal("46", HostRun.TextIn(run.Screen(2), "Canvas/GamePage/ButtonQuickBuy/Price"));
+            Assert.Equal("999871", run.Saved.String["TotalCoins"]);
         }
 
         [Fact]
@@ -213,7 +217,8 @@ namespace Game.Tests
             {
                 var offer = new HostRun(Seed.Write(() => { Seed.Finished("40"); PlayerPrefs.SetInt("MaxLevelCar", 10); })).Play(
                     "drag InGame/Slot0 InGame/Trash; wait 0.4; click Canvas/GamePage/BottomBar/ButtonShop; click " + CarRow + "[0]/ButtonCoin; screen Canvas/OptionUp2Level; " +
-                    "click Canvas/OptionUp2Level/ButtonVideo; click Canvas/ShopPage/ButtonQuit; wait 1; tap InGame/Slot0; wait 1; screen InGame/Slot0");
+                    "click Canvas/OptionUp2Level/ButtonVideo; wait 0.1; screen " + CarRow + "[0]/ButtonCoin/Price; screen Canvas/GamePage/ButtonQuickBuy/Price; " +
+                    "click Canvas/ShopPage/ButtonQuit; wait 1; tap InGame/Slot0; wait 1; screen InGame/Slot0");
                 if (!offer.Has("Canvas/OptionUp2Level/Car2 image:Hatchback"))
                 {
                     Assert.True(attempt < 12, "the offer never came");
@@ -221,6 +226,9 @@ namespace Game.Tests
                 }
                 Assert.Contains("InGame/Slot0/Car image:Hatchback", offer.Screen(-1));
                 Assert.Contains("ad: video", offer.Output);
+                // The count rises when the popup's choice buys, and the row and the quick buy show it.
+                Assert.Contains(CarRow + "/ButtonCoin/Price text:\"43\"", offer.Screen(1));
+                Assert.Contains("Canvas/GamePage/ButtonQuickBuy/Price text:\"43\"", offer.Screen(2));
                 break;
             }
         }
@@ -269,15 +277,18 @@ namespace Game.Tests
         public void Glory_MissionsPayGemsAndDailyQuestsPayCoinsAndTheBigGift()
         {
             const string Daily = "Canvas/GloryPage/Daily/Scroll/Content/DailyQuestItem(Clone)";
-            string skips = string.Join("; ", Enumerable.Range(0, 5).Select(i =>
-                "click " + Daily + "[" + i + "]/ButtonSkip; click Canvas/GloryPage/ConfirmSkip/ButtonYes; click Canvas/ConfigurationPage/ButtonConfirm"));
+            var skips = Enumerable.Range(0, 5).Select(i =>
+                "click " + Daily + "[" + i + "]/ButtonSkip; click Canvas/GloryPage/ConfirmSkip/ButtonYes; click Canvas/ConfigurationPage/ButtonConfirm").ToArray();
             var run = Seed.Rich().Play(
                 "click Canvas/GamePage/RunningSlots/ButtonDrivingSlot; click Canvas/QuickSlotBuy/ButtonBuy; click Canvas/GamePage/BottomBar/ButtonGlory; screen Canvas/GloryPage/Achievements; " +
+                "click Canvas/GloryPage/Tabs/TabDaily; " + skips[0] + "; screen Canvas/GamePage/BottomBar/ButtonGlory; " +
                 "click Canvas/GloryPage/Tabs/TabMissions; click Canvas/GloryPage/Missions/Scroll/Content/MissionItem(Clone)[0]/ButtonClaim; click Canvas/ConfigurationPage/ButtonConfirm; wait 3; " +
-                "screen Canvas/GamePage/TopBar; click Canvas/GloryPage/Tabs/TabDaily; " + skips + "; wait 3; screen; click Canvas/GloryPage/Daily/ButtonBigGift; click Canvas/ConfigurationPage/ButtonConfirm; wait 3; screen");
+                "screen Canvas/GamePage/TopBar; click Canvas/GloryPage/Tabs/TabDaily; " + string.Join("; ", skips.Skip(1)) + "; wait 3; screen; click Canvas/GloryPage/Daily/ButtonBigGift; click Canvas/ConfigurationPage/ButtonConfirm; wait 3; screen");
             Assert.Contains("Canvas/GloryPage/Achievements/Scroll/Content/AchievementItem(Clone)/Name text:\"Merger\"", run.Output);
-            Assert.Equal("102", HostRun.TextIn(run.Screen(1), Gems));
-            var claimed = run.Screen(2);
+            // A skipped quest was never waiting to be claimed, so the badge still shows the mission.
+            Assert.Contains("ButtonGlory/GloryNotify image:Badge", run.Screen(1));
+            Assert.Equal("101", HostRun.TextIn(run.Screen(2), Gems));
+            var claimed = run.Screen(3);
             Assert.Contains(Daily + "/Checked ", claimed);
             Assert.Contains("Canvas/GloryPage/Daily/Title4/On ", claimed);
             Assert.Contains("Canvas/GloryPage/Daily/ButtonBigGift image:ButtonBigGift button:on", claimed);

@@ -124,10 +124,15 @@ namespace Game.Tests
             Assert.Equal(1, on.Saved.Int["IsDebug"]);
 
             var run = new HostRun(on.Data).Play(
-                "click Canvas/ButtonNext; wait 2; click Canvas/DebugPage/ButtonShowDebug; click Canvas/DebugPage/Group/ButtonAddCoin; click Canvas/DebugPage/Group/ButtonAddGem; " +
+                "click Canvas/ButtonNext; wait 2; drag InGame/Slot0 InGame/Trash; wait 0.4; drag InGame/Slot1 InGame/Trash; wait 0.4; click Canvas/DebugPage/ButtonShowDebug; " +
+                "click Canvas/DebugPage/Group/ButtonAddCoin; click Canvas/DebugPage/Group/ButtonAddGem; click Canvas/GamePage/ButtonQuickBuy; click Canvas/DebugPage/Group/ButtonResetQuickBuy; " +
+                "screen Canvas/GamePage/ButtonQuickBuy/Price; click Canvas/GamePage/ButtonQuickBuy; wait 2; screen " + Coins + "; " +
                 "click Canvas/DebugPage/Group/ButtonX2Coin; wait 1; screen Canvas/GamePage/TopBar; click Canvas/DebugPage/Group/ButtonResetData; screen", "TestScene");
-            Assert.Equal("2M", HostRun.TextIn(run.Screen(0), Coins));
-            Assert.Equal("103", HostRun.TextIn(run.Screen(0), "Canvas/GamePage/TopBar/GemBar/TxtGem"));
+            // After the reset of the quick-buy counts the button shows and takes the first price again.
+            Assert.Equal("40", HostRun.TextIn(run.Screen(0), "Canvas/GamePage/ButtonQuickBuy/Price"));
+            Assert.Equal("999.94K", HostRun.TextIn(run.Screen(1), Coins));
+            Assert.Equal("1.99M", HostRun.TextIn(run.Screen(2), Coins));
+            Assert.Equal("103", HostRun.TextIn(run.Screen(2), "Canvas/GamePage/TopBar/GemBar/TxtGem"));
             Assert.DoesNotContain("> screen\n", run.Output);
             Assert.False(run.Saved.String.ContainsKey("TotalCoins"));
         }
