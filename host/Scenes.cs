@@ -746,6 +746,8 @@ static class Scenes
     static PlayerInfor PlayerInfor(GameObject canvas)
     {
         var page = Page<PlayerInfor>(canvas, "PlayerInfor");
+        // This page animates in and out, as a page's Animator with Show and Hide states does.
+        Anim(page.gameObject, "Show", "0.3", "Hide", "0.3");
         page.TabController = Tabs(page.gameObject, "Career", "Settings");
         var career = Add<CareerPopup>(page.TabController.ContentTabs[0]);
         career.Avatar = Img("Avatar", career.gameObject, "Avatar", 0, 400);

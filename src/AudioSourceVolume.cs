@@ -9,9 +9,14 @@ public class AudioSourceVolume : MonoBehaviour
         AudioSource = GetComponent<AudioSource>();
         AudioSource.volume = SoundController.SfxVolume;
         // Volume follows the global effect volume directly, with no per-clip factor.
-        SoundController.OnSfxVolumeChanged += () =>
-            {
-                AudioSource.volume = SoundController.SfxVolume;
-            };
+        SoundController.OnSfxVolumeChanged += UpdateVolume;
+    }
+    void UpdateVolume()
+    {
+        AudioSource.volume = SoundController.SfxVolume;
+    }
+    void OnDestroy()
+    {
+        SoundController.OnSfxVolumeChanged -= UpdateVolume;
     }
 }

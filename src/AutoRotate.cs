@@ -13,7 +13,7 @@ public class AutoRotate : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Adds _speed * 100 degrees about Z every frame; the default of 100 gives 10000.
-        _transform.eulerAngles += Vector3.forward * _speed * 100;
+        // Turns _speed degrees a second about Z; the default of 100 gives 100 a second.
+        _transform.eulerAngles += Vector3.forward * _speed * Time.deltaTime;
     }
 }

@@ -30,8 +30,11 @@ public class BoxScript : MonoBehaviour
     {
         Anim.Play(0,0,0);
     }
+    /// <summary>
+    /// Plays the Idle state from its start once the box has landed.
+    /// </summary>
     public void SetAnim2()
     {
-        Anim.Play(1, 0, 0);
+        Anim.Play("Idle", 0, 0);
     }
 }

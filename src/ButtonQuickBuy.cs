@@ -36,15 +36,22 @@ public class ButtonQuickBuy : MonoBehaviour
     {
         GetComponent<Button>().onClick.AddListener(QuickBuyCar);
         UpdateButtonQuickBuy();
-        // Static event that is added to on every Start and never removed, so each time this
-        // component starts it adds one more handler.
-        OnPriceChange += () =>
-        {
-            UpdateTxtPrice();
-            UpdateSprite();
-            UpdatePrice();
-        };
+        // Static events outlive this component, so OnDestroy removes both handlers again.
+        OnPriceChange += OnPriceChangeUpdate;
         OnShopCarBuy += OnShopCarBuyUpdate;
+    }
+
+    private void OnDestroy()
+    {
+        OnPriceChange -= OnPriceChangeUpdate;
+        OnShopCarBuy -= OnShopCarBuyUpdate;
+    }
+
+    void OnPriceChangeUpdate()
+    {
+        UpdateTxtPrice();
+        UpdateSprite();
+        UpdatePrice();
     }
 
     public void QuickBuyCar()

@@ -35,6 +35,11 @@ public class ButtonRemoveAds : MonoBehaviour {
         });
     }
 
+    void OnDestroy()
+    {
+        UnityIap.Instance.OnInitComplete -= UpdateLocalPrice;
+    }
+
     public void UpdateLocalPrice()
     {
         UnityIap iap = UnityIap.Instance;

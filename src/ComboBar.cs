@@ -63,9 +63,8 @@ public class ComboBar : MonoBehaviour
                 CurPoints = 0;
                 SetDeactive();
             }
-            // Dividing by timeScale keeps the bar's easing speed independent of game speed. A
-            // timeScale of 0 would divide by zero.
-            ProgressBar.fillAmount = Mathf.Lerp(ProgressBar.fillAmount, CurPoints / MaxPoints, Time.deltaTime / Time.timeScale * 10);
+            // Unscaled time keeps the bar's easing speed independent of game speed.
+            ProgressBar.fillAmount = Mathf.Lerp(ProgressBar.fillAmount, CurPoints / MaxPoints, Time.unscaledDeltaTime * 10);
         }
     }
 }

@@ -110,8 +110,8 @@ public class DailyGroup : MonoBehaviour
         SoundExt.PlaySound(SoundController.Instance.ButtonPress);
         UiManager.Instance.GloryPage.ConfirmSkip.SetActive(false);
         UiManager.Instance.GloryPage.CurDailyQuestItem.Claim();
-        // Skipping always costs one gem here, whatever SkipPrice the row shows.
-        GameController.Instance.TotalGem--;
+        // Skipping costs the SkipPrice the row shows.
+        GameController.Instance.TotalGem -= UiManager.Instance.GloryPage.CurDailyQuestItem.Infor.SkipPrice;
     }
     public void UpdateMergetTitle()
     {

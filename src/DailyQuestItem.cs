@@ -33,8 +33,8 @@ public class DailyQuestItem : MonoBehaviour
     void OnButtonSkipClick()
     {
         SoundExt.PlaySound(SoundController.Instance.ButtonPress);
-        // Only one gem is checked before asking for confirmation.
-        if (GameController.Instance.CheckEnoughGem(1))
+        // The skip price is checked before asking for confirmation.
+        if (GameController.Instance.CheckEnoughGem(Infor.SkipPrice))
         {
             UiManager.Instance.GloryPage.CurDailyQuestItem = this;
             UiManager.Instance.GloryPage.ConfirmSkip.SetActive(true);

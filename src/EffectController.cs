@@ -119,17 +119,16 @@ public class EffectController : MonoBehaviour
     }
 
     /// <summary>
-    /// Seven gems fly in total; only the last one spawned adds numGem, and it may not be the last
-    /// to arrive because of the random delays. Both position and the start of each gem come from
-    /// this object's transform.
+    /// Seven gems fly in total from position; only the last one spawned adds numGem, and it may
+    /// not be the last to arrive because of the random delays.
     /// </summary>
     public void SpawnGems(int numGem, Vector3 position)
     {
         for (int i = 0; i < 6; i++)
         {
-            SpawnGemEffect(transform.position, null);
+            SpawnGemEffect(position, null);
         }
-        SpawnGemEffect(transform.position, delegate ()
+        SpawnGemEffect(position, delegate ()
         {
             GameController.Instance.TotalGem += numGem;
         });
@@ -139,9 +138,9 @@ public class EffectController : MonoBehaviour
     {
         for (int i = 0; i < 6; i++)
         {
-            SpawnGemEffect(transform.position, null);
+            SpawnGemEffect(position, null);
         }
-        SpawnGemEffect(transform.position, delegate ()
+        SpawnGemEffect(position, delegate ()
         {
             GameController.Instance.TotalGem += numGem;
             if (callBack != null)

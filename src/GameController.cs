@@ -315,13 +315,20 @@ public class GameController : MonoBehaviour
 
         CheckUnlockBackground2();
 
-        RewardedAds.OnClosedAds += (bool completed) =>
+        RewardedAds.OnClosedAds += OnRewardedAdsClosed;
+    }
+
+    void OnRewardedAdsClosed(bool completed)
+    {
+        if (completed)
         {
-            if (completed)
-            {
-                GameData.Instance.CountDailyQuest(DailyQuestType.Watch_ad_once);
-            }
-        };
+            GameData.Instance.CountDailyQuest(DailyQuestType.Watch_ad_once);
+        }
+    }
+
+    private void OnDestroy()
+    {
+        RewardedAds.OnClosedAds -= OnRewardedAdsClosed;
     }
 
     IEnumerator Init()
@@ -427,7 +434,7 @@ public class GameController : MonoBehaviour
         // The bonus timer runs in real time, so the speed boost does not make free boxes arrive
         // faster. It keeps running while slots are full, so a box can appear as soon as a slot
         // frees up.
-        _lastTimeBonus += Time.deltaTime / Time.timeScale;
+        _lastTimeBonus += Time.unscaledDeltaTime;
     }
 
     private void SpawnBonus()
@@ -456,11 +463,11 @@ public class GameController : MonoBehaviour
         {
             UpdateX2Progress();
 
-            // This branch runs every frame while the countdown is 0, and _isPausingX2 is never set
-            // true here. Each frame can start another 2-to-1 time-scale tween until one finishes
-            // and clears IsX2Speed.
+            // _isPausingX2 keeps this to one 2-to-1 time-scale tween until it finishes and clears
+            // IsX2Speed.
             if (X2TimeCountDown <= 0 && !_isPausingX2)
             {
+                _isPausingX2 = true;
                 DOVirtual.Float(2f, 1f, 1f, (float value) =>
                 {
                     Time.timeScale = value;
@@ -475,9 +482,8 @@ public class GameController : MonoBehaviour
             }
             
 
-            // Dividing by timeScale counts the boost down in real seconds. Example: at timeScale
-            // 3, 0.1 scaled seconds remove 0.033 real seconds.
-            X2TimeCountDown -= (Time.deltaTime/Time.timeScale);
+            // Unscaled time counts the boost down in real seconds, whatever the timeScale.
+            X2TimeCountDown -= Time.unscaledDeltaTime;
             if(X2TimeCountDown < 0)
             {
                 X2TimeCountDown = 0;
@@ -488,8 +494,9 @@ public class GameController : MonoBehaviour
     private void UpdateX2Progress()
     {
         float curCountTime = X2TimeCountDown;
-        // 900 seconds is a full progress bar. Example: 450 s left fills it half way.
-        _x2SpeedImgProgress.fillAmount = curCountTime / 900f;
+        // 1800 seconds, the most x2 time, is a full progress bar. Example: 900 s left fills it half
+        // way.
+        _x2SpeedImgProgress.fillAmount = curCountTime / 1800f;
     }
 
     private bool CheckMouseButton()
@@ -554,10 +561,9 @@ public class GameController : MonoBehaviour
                         else if (slotItem.CarData.IsEmpty == false)
                         {
                             
-                            // A second tap within 0.3 s of real time sends the car straight to the
-                            // road. firstTapTime is not tied to the slot, so a tap on any other
-                            // car within that window also counts.
-                            if (Time.realtimeSinceStartup - firstTapTime < 0.3f)
+                            // A second tap on the same car within 0.3 s of real time sends it
+                            // straight to the road.
+                            if (Time.realtimeSinceStartup - firstTapTime < 0.3f && firstObjTab == slotItem)
                             {
                                 slotItem.SetCarOnRoad();
                                 return;

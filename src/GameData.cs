@@ -100,19 +100,21 @@ public class GameData : MonoBehaviour
     /// <summary>
     /// Replays unlock missions for slots already owned beyond the starting counts. With
     /// NumRunSlotAvaible 5 and start 2, driver missions 0, 1 and 2 each get +1. This runs on every
-    /// Awake, so unclaimed counts grow on each launch, but completion is only flagged once.
+    /// Awake, so only a mission that has not counted its slot yet is counted.
     /// </summary>
     private void UpdateForOldData()
     {
         int numAv = CarData.NumRunSlotAvaible;
         for(int i = GameDefine.NumberRunningSlotStart;i< numAv; ++i)
         {
-            CountDriverSlotUnlockMission(i - GameDefine.NumberRunningSlotStart);
+            if (MissionDatas.Datas[i - GameDefine.NumberRunningSlotStart].Count == 0)
+                CountDriverSlotUnlockMission(i - GameDefine.NumberRunningSlotStart);
         }
         numAv = CarData.NumSlotAvaible;
         for (int i = GameDefine.NumberParkingSlotStart; i < numAv; ++i)
         {
-            CountParkingLotUnlockMission(i - GameDefine.NumberParkingSlotStart);
+            if (MissionDatas.Datas[i - GameDefine.NumberParkingSlotStart + (int)MissionType.UnlockLot1].Count == 0)
+                CountParkingLotUnlockMission(i - GameDefine.NumberParkingSlotStart);
         }
     }
 

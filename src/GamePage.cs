@@ -73,6 +73,11 @@ public class GamePage : PageBase
         CheckNotifyQuest();
     }
 
+    void OnDestroy()
+    {
+        GameData.OnNumQuestAvabileChanged -= CheckNotifyQuest;
+    }
+
     void CheckNotifyQuest()
     {
         // The badge shows when either missions or daily quests have something to claim.
@@ -118,9 +123,8 @@ public class GamePage : PageBase
 
             _progress.fillAmount = _curProgress;
 
-            // This check also runs while running to full. If the new target is near 1, it can stop
-            // the animation before the wrap.
-            if (Mathf.Abs(_targetProgress - _curProgress) < 0.01f)
+            // The animation stops at the target only after the wrap, so a target near 1 still wraps.
+            if (!_isRunToFull && Mathf.Abs(_targetProgress - _curProgress) < 0.01f)
             {
                 _isProgressBarChange = false;
             }

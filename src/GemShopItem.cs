@@ -67,6 +67,11 @@ public class GemShopItem : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        UnityIap.Instance.OnInitComplete -= UpdateLocalPrice;
+    }
+
     public void UpdateLocalPrice()
     {
         if (UnityIap.Instance.IsInitialized())

@@ -15,4 +15,8 @@ public class IconPlusRunningPark : MonoBehaviour
             Destroy(gameObject);
         }
     }
+    void OnDestroy()
+    {
+        GameData.Instance.CarData.OnNumRunSlotAvaibleChange -= UpdateState;
+    }
 }

@@ -18,9 +18,14 @@ public class LocalNotificationsScheduler : MonoBehaviour
 
     public void Start()
     {
-        // Subscribes in Start because the manager sets Instance in Awake; there is no matching
-        // unsubscribe.
+        // Subscribes in Start because the manager sets Instance in Awake; OnDestroy unsubscribes,
+        // since the manager outlives the scene.
         LocalNotificationsManager.Instance.OnRequestNotification += Instance_OnRequestNotification;
+    }
+
+    private void OnDestroy()
+    {
+        LocalNotificationsManager.Instance.OnRequestNotification -= Instance_OnRequestNotification;
     }
 
     private void Instance_OnRequestNotification()

@@ -286,14 +286,14 @@ public class MenuSlotItem : MonoBehaviour
         {
             RunSlot.MenuSlot = this;
         }
-        // slotItem's RunSlot is always nulled, so this assumes only this slot's car can be on the
-        // road.
+        // This is the dragged slot, whose car is never on the road (a tap on a road car brings it
+        // back), so only slotItem's run slot can move and slotItem is left with none.
         slotItem.RunSlot = null;
         UpdateAffterSwap();
         slotItem.UpdateAffterSwap();
 
 
-        if (CarData.IsOnRoad)
+        if (!CarData.IsOnRoad)
         {
             SetViewColor(GameDefine.SelectedColor1);
         }

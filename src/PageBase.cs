@@ -28,9 +28,9 @@ public class PageBase : MonoBehaviour
     {
         if (_pageAnim != null)
         {
-            // Plays Hide only when the animator has a state at that hash and is enabled; the clip
-            // length is read right after Play, and the delay ignores timeScale.
-            if (_pageAnim.HasState(0, 1) && _pageAnim.enabled)
+            // Plays Hide only when the animator has a Hide state and is enabled; the clip length is
+            // read right after Play, and the delay ignores timeScale.
+            if (_pageAnim.HasState(0, Animator.StringToHash("Hide")) && _pageAnim.enabled)
             {
                 _pageAnim.Play("Hide", 0, 0f);
                 DOVirtual.DelayedCall(_pageAnim.GetCurrentAnimatorStateInfo(0).length - 0.03f, () =>

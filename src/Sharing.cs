@@ -41,8 +41,8 @@ public class Sharing : MonoBehaviour
 
         FB.ShareLink(landingPageUri, hashtag, hashtag, null, rs =>
         {
-            // Only non-cancelled results are counted as succeeded.
-            if (!rs.Cancelled)
+            // Only results that are neither cancelled nor failed are counted as succeeded.
+            if (!rs.Cancelled && string.IsNullOrEmpty(rs.Error))
             {
                 Analytics.LogEvent("ShareCurrentMaxCar_Succeeded", 1);
 			}

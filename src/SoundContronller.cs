@@ -86,16 +86,23 @@ public class SoundController : MonoBehaviour
         IsMusicOn = true;
 
         // Must be subscribed before the volume is loaded, so the load below sets the music
-        // source's volume.
-        OnBgmVolumeChanged += () =>
-        {
-            _backgroundSource.volume = _curBackgroundMusic.Volume * BgmVolume;
-        };
+        // source's volume. OnDestroy unsubscribes, since the event is static.
+        OnBgmVolumeChanged += UpdateBgmVolume;
 
         // Setting through the properties fires the listeners and rewrites the same values to
         // PlayerPrefs. Both default to full volume, 1.
         BgmVolume = PlayerPrefs.GetFloat("BgmVolume", 1);
         SfxVolume = PlayerPrefs.GetFloat("SfxVolume", 1);
+    }
+
+    void UpdateBgmVolume()
+    {
+        _backgroundSource.volume = _curBackgroundMusic.Volume * BgmVolume;
+    }
+
+    private void OnDestroy()
+    {
+        OnBgmVolumeChanged -= UpdateBgmVolume;
     }
 
     private void Start()

@@ -137,6 +137,17 @@ public class TutorialPage : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        // The step events are static, so handlers that have not fired yet go with this page.
+        GameController.OnInitCompleted = null;
+        GameController.OnMergeCompleted = null;
+        GameController.OnSetCarToTheRoadCompleted = null;
+        GameController.OnFirstQuickBuyCompleted = null;
+        GameController.OnFirstX2SpeedCompleted = null;
+        GameController.OnClickX2SpeedCompleted = null;
+    }
+
     private Tween _tween1;
     private Tween _tween2;
 

@@ -60,9 +60,8 @@ public class UFOController : MonoBehaviour
         }
         if (state == UfoState.Active)
         {
-            // Dividing by timeScale undoes game speed-ups so the craft keeps a constant on-screen
-            // speed; a timeScale of zero would make this step non-finite.
-            _ufoTransform.anchoredPosition = Vector2.MoveTowards(_ufoTransform.anchoredPosition, targetAnchorPosition, Time.deltaTime / Time.timeScale * speed);
+            // Unscaled time undoes game speed-ups so the craft keeps a constant on-screen speed.
+            _ufoTransform.anchoredPosition = Vector2.MoveTowards(_ufoTransform.anchoredPosition, targetAnchorPosition, Time.unscaledDeltaTime * speed);
             if (Vector2.Distance(_ufoTransform.anchoredPosition, targetAnchorPosition) < 0.1f)
             {
                 targetAnchorPosition = GetRandomAnchorPosition();
@@ -91,7 +90,7 @@ public class UFOController : MonoBehaviour
         }
         else if (state == UfoState.Exit)
         {
-            _ufoTransform.anchoredPosition = Vector2.MoveTowards(_ufoTransform.anchoredPosition, targetAnchorPosition, Time.deltaTime / Time.timeScale * speed);
+            _ufoTransform.anchoredPosition = Vector2.MoveTowards(_ufoTransform.anchoredPosition, targetAnchorPosition, Time.unscaledDeltaTime * speed);
             if (Vector2.Distance(_ufoTransform.anchoredPosition, targetAnchorPosition) < 0.1f)
             {
                 state = UfoState.Waiting;

@@ -108,7 +108,7 @@ public class X2SpeedPage : PageBase
     void UpdateProgress()
     {
         float progress = GameController.Instance.X2TimeCountDown;
-        X2SpeedProgress.fillAmount = progress / 900;
+        X2SpeedProgress.fillAmount = progress / 1800;
         TimeSpan t = TimeSpan.FromSeconds(progress);
         TxtProgress.text = string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds);
     }

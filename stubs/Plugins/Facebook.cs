@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK, a sign-in and social service (plain stand-in): Init succeeds at
-// once, ShareLink prints the link and reports a result that is not cancelled, and app events are
-// printed.
+// once, ShareLink prints the link and reports a result that is neither cancelled nor failed, and
+// app events are printed.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,10 +10,10 @@ namespace Facebook.Unity
     public delegate void InitDelegate();
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-    public interface IResult { bool Cancelled { get; } }
+    public interface IResult { bool Cancelled { get; } string Error { get; } }
     public interface IShareResult : IResult { }
 
-    class ShareResult : IShareResult { public bool Cancelled { get { return false; } } }
+    class ShareResult : IShareResult { public bool Cancelled { get { return false; } } public string Error { get { return null; } } }
 
     public static class FB
     {

@@ -126,6 +126,7 @@ namespace Game.Tests
             var run = Seed.Rich().Play("drag InGame/Slot2 InGame/Trash; wait 0.4; wait 16; screen InGame/Slot2; tap InGame/Slot2; wait 1; screen InGame/Slot2");
             Assert.Contains("InGame/Slot2/Box(Clone) image:UfoBox", run.Screen(0));
             Assert.Contains("sound: ChestExplode", run.Output);
+            Assert.DoesNotContain("State could not be found", run.Output);
             var after = run.Screen(-1);
             Assert.Contains("InGame/Slot2/Car image:Scooter", after);
             Assert.DoesNotContain("Box(Clone)", after);

@@ -70,10 +70,14 @@ namespace Game.Tests
             var run = Seed.Rich().Play(
                 "tap InGame/Slot0; tap InGame/Slot0; wait 0.4; click Canvas/GamePage/TopBar/ButtonPlayerInfor; screen Canvas/PlayerInfor/Settings; slide Canvas/PlayerInfor/Settings/Music 0.05; " +
                 "slide Canvas/PlayerInfor/Settings/Sound 0.5; click Canvas/PlayerInfor/Settings/ReduceAnimation; click Canvas/PlayerInfor/Settings/Notification; " +
-                "click Canvas/PlayerInfor/Tabs/TabCareer; screen Canvas/PlayerInfor/Career; click Canvas/PlayerInfor/ButtonQuit; click Canvas/GamePage/ButtonQuickBuy");
+                "click Canvas/PlayerInfor/Tabs/TabCareer; screen Canvas/PlayerInfor/Career; click Canvas/PlayerInfor/ButtonQuit; screen Canvas/PlayerInfor/ButtonQuit; wait 0.5; " +
+                "screen Canvas/PlayerInfor/ButtonQuit; click Canvas/GamePage/ButtonQuickBuy");
             Assert.Contains("Canvas/PlayerInfor/Settings/Music slider:1", run.Screen(0));
             Assert.Equal("1", HostRun.TextIn(run.Screen(1), "Canvas/PlayerInfor/Career/Level"));
             Assert.Equal("2", HostRun.TextIn(run.Screen(1), "Canvas/PlayerInfor/Career/Income"));
+            // The page plays its Hide state before it goes.
+            Assert.Contains("Canvas/PlayerInfor/ButtonQuit ", run.Screen(2));
+            Assert.Equal("", run.Screen(3).Trim());
             Assert.Contains("sound: ButtonPress 0.5", run.Output);
             var saved = run.Saved;
             Assert.Equal(0.05f, saved.Float["BgmVolume"], 3);
