@@ -63,7 +63,9 @@ static class Scenes
     {
         MainCamera();
         var canvas = UiRoot("Canvas");
-        Set(Add<AnalyticsScreenSetter>(Obj("Panel", canvas)), "screenName", "AdsDemo");
+        var screenSetter = Add<AnalyticsScreenSetter>(Obj("Panel", canvas));
+        Set(screenSetter, "screenName", "AdsDemo");
+        Set(screenSetter, "clearScreenOnDisable", true);
         Add<FacebookInit>(new GameObject("Facebook"));
         Set(Add<InitAds>(new GameObject("Ads")), "initBanner", true);
         var demo = Add<DemoScene>(canvas);
@@ -101,7 +103,9 @@ static class Scenes
         Add<LocalNotificationsScheduler>(notifications);
         Set(Add<InitOneSignal>(new GameObject("OneSignal")), "appId", "ONESIGNAL_APP_ID");
         var landingPage = new MString();
-        Set(landingPage, "android", "https://example.com/merge-cars");
+        Set(landingPage, "iOS", "https://example.com/merge-cars/ios");
+        Set(landingPage, "android", "https://example.com/merge-cars/android");
+        Set(landingPage, "defaultValue", "https://example.com/merge-cars");
         Set(Add<Sharing>(new GameObject("Sharing")), "landingPageUrl", landingPage);
         Set(Add<SmartUrlLauncher>(new GameObject("SmartUrlLauncher")), "url", "https://example.com/merge-cars/community");
         Add<UnityIap>(new GameObject("UnityIap"));

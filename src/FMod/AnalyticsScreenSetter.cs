@@ -12,7 +12,8 @@ namespace FMod
         private string screenClass = "AppRoot";
 
         /// <summary>
-        /// Set on every enable. OnDisable clears by screenClass, not by screenName.
+        /// Set on every enable. OnDisable clears by screenClass, not by screenName, when
+        /// clearScreenOnDisable is set.
         /// </summary>
         public void OnEnable()
         {
@@ -21,7 +22,10 @@ namespace FMod
 
         public void OnDisable()
         {
-            Analytics.ClearScreen(screenClass);
+            if (clearScreenOnDisable)
+            {
+                Analytics.ClearScreen(screenClass);
+            }
         }
     }
 }

@@ -18,9 +18,18 @@ namespace FMod
         [SerializeField]
         private string defaultValue = string.Empty;
 
+        /// <summary>
+        /// The value of the platform built for; other platforms take defaultValue.
+        /// </summary>
         public static implicit operator string(MString ms)
         {
+#if UNITY_ANDROID
             return ms.android;
+#elif UNITY_IOS
+            return ms.iOS;
+#else
+            return ms.defaultValue;
+#endif
         }
 
         /// <summary>

@@ -43,7 +43,8 @@ namespace FMod
 
         private void RemoteSettings_Updated()
         {
-            useUnityAds = RemoteSettings.GetBool("useUnityAds");
+            // An absent key keeps the current value, true until the remote settings say otherwise.
+            useUnityAds = RemoteSettings.GetBool("useUnityAds", useUnityAds);
         }
 
         /// <summary>

@@ -81,7 +81,7 @@ namespace UnityEngine
     {
         static Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public static event Action Updated;
-        public static bool GetBool(string key) { return bools.TryGetValue(key, out var v) && v; }
+        public static bool GetBool(string key, bool defaultValue = false) { return bools.TryGetValue(key, out var v) ? v : defaultValue; }
 
         internal static void Set(Dictionary<string, bool> values)
         {

@@ -90,7 +90,8 @@ namespace Game.Tests
         public void Share_TheUnlockPageSharesTheLandingPage()
         {
             var run = Seed.Rich().Play("drag InGame/Slot0 InGame/Slot1; wait 0.4; click Canvas/UnlockPage/ButtonShare");
-            Assert.Contains("facebook: share https://example.com/merge-cars", run.Output);
+            // A desktop player shares the landing page's default value.
+            Assert.Contains("facebook: share https://example.com/merge-cars\n", run.Output);
             Assert.Contains("facebook: event ShareCurrentMaxCar_Succeeded", run.Output);
         }
 
