@@ -186,9 +186,7 @@ public class ButtonQuickBuy : MonoBehaviour
         {
             currentLevel = level;
             currentLevelSave = level;
-            UpdateTxtPrice();
-            UpdateSprite();
-            UpdatePrice();
+            OnPriceChangeUpdate();
         }
     }
 }
