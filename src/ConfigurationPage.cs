@@ -65,8 +65,8 @@ public class ConfigurationPage : PageBase
         TxtCoinValue.text = value;
         Show();
         
-        // The gem amount is fixed at 5 whatever value the caller passes.
-        TxtGemValue.text = 5.ToString();
+        // The gem amount is fixed at GiftGemValue whatever value the caller passes.
+        TxtGemValue.text = GameDefine.GiftGemValue.ToString();
         TxtGemValue.gameObject.SetActive(true);
         TxtCoinValue.gameObject.SetActive(true);
         ShowGroup(GroupCoinGem);

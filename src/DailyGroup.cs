@@ -135,7 +135,7 @@ public class DailyGroup : MonoBehaviour
         {
             IsGiftClaim = 1;
             SetGiftClaimed();
-            GameController.Instance.TotalGem += 5;
+            GameController.Instance.TotalGem += GameDefine.GiftGemValue;
             // Pays the reward in 8 equal parts, one per coin effect, e.g. 800 becomes 8 payments
             // of 100 as each effect lands.
             double subPrice = price / 8;

@@ -273,7 +273,7 @@ public class GameController : MonoBehaviour
 		Instance = this;
         _inGameObj.SetActive(false);
 
-        _xy = new Plane(Vector3.forward, new Vector3(0, 0, 0));
+        _xy = new Plane(Vector3.forward, Vector3.zero);
 
         _cam = Camera.main;
 
@@ -992,8 +992,8 @@ public class GameController : MonoBehaviour
     public void UpdateNextAvaibleUnlockSlot()
     {
         int unlockSlotId = GameData.Instance.CarData.NumSlotAvaible;
-        // 12 is the slot limit. At 12 there is no next slot to offer for purchase.
-        if (unlockSlotId < 12)
+        // At the slot limit there is no next slot to offer for purchase.
+        if (unlockSlotId < GameDefine.MaxParkingSlots)
         {
             _menuSlotItems[unlockSlotId].SetBuyState();
         }
@@ -1003,8 +1003,8 @@ public class GameController : MonoBehaviour
     {
         List<MenuSlotItem> emptySlots = new List<MenuSlotItem>();
 
-        // The slot list is assumed to hold at least 12 entries.
-        for (int i = 0; i < 12; i++)
+        // The slot list is assumed to hold at least MaxParkingSlots entries.
+        for (int i = 0; i < GameDefine.MaxParkingSlots; i++)
         {
             MenuSlotItem slotItem = _menuSlotItems[i];
             if (slotItem.CarData.IsEmpty && slotItem.CarData.IsUnlocked)
@@ -1326,7 +1326,7 @@ public class GameController : MonoBehaviour
 
     public void NotifyQuickBuy()
     {
-        if (GameData.Instance.CarData.NumSlotAvaible < 12)
+        if (GameData.Instance.CarData.NumSlotAvaible < GameDefine.MaxParkingSlots)
             _menuSlotItems[GameData.Instance.CarData.NumSlotAvaible].PlayPlusNotifyNotify();
     }
 }

@@ -42,9 +42,8 @@ public class GameData : MonoBehaviour
 
         Instance = this;
 
-        // 12 matches GameDefine.MaxParkingSlots. The count is only used when no saved car data
-        // exists.
-        CarData.Load(12);
+        // The count is only used when no saved car data exists.
+        CarData.Load(GameDefine.MaxParkingSlots);
         QuickBuyDatas.Load(CarsInfor.Cars.Count);
         DailyQuestDatas.Load(DailyQuestInfors.Rows.Count);
         BackgroundDatas.Load(BackgroundInfors.Rows.Count);

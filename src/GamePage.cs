@@ -254,7 +254,7 @@ public class GamePage : PageBase
     public void ButtonDrivingSlotClick()
     {
         // Driver slots can be bought only while fewer than 8 are available.
-        if (GameData.Instance.CarData.NumRunSlotAvaible < 8)
+        if (GameData.Instance.CarData.NumRunSlotAvaible < GameDefine.MaxRunningSlots)
         {
             UiManager.Instance.QuickSlotBuy.ShowPopup(QuickSlotBuyType.Running);
         }

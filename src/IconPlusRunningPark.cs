@@ -10,7 +10,7 @@ public class IconPlusRunningPark : MonoBehaviour
     void UpdateState()
     {
         // The plus icon removes itself once more than 8 driver slots are open and never returns.
-        if (GameData.Instance.CarData.NumRunSlotAvaible > 8)
+        if (GameData.Instance.CarData.NumRunSlotAvaible > GameDefine.MaxRunningSlots)
         {
             Destroy(gameObject);
         }

@@ -227,7 +227,7 @@ public class MenuSlotItem : MonoBehaviour
         _imgView.transform.localScale = Vector3.zero;
         CarData.Level++;
         _imgView.sprite = GameData.Instance.CarsInfor.Cars[CarData.Level].Sprite;
-        GameHelper.SetSizeFollowHeight(_imgView, 90);
+        GameHelper.SetSizeFollowHeight(_imgView, GameDefine.Height);
         UpdateTextLevel();
     }
     public void SetLevelUp()
@@ -371,7 +371,7 @@ public class MenuSlotItem : MonoBehaviour
     {
         // CarData.Level must be a valid index into Cars.
         _imgView.sprite = GameData.Instance.CarsInfor.Cars[CarData.Level].Sprite;
-        GameHelper.SetSizeFollowHeight(_imgView, 90);
+        GameHelper.SetSizeFollowHeight(_imgView, GameDefine.Height);
     }
     public void AddNewCar(int level)
     {

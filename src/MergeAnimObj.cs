@@ -18,8 +18,8 @@ public class MergeAnimObj : MonoBehaviour
     {
         _img1.sprite = sprite;
         _img2.sprite = sprite;
-        GameHelper.SetSizeFollowHeight(_img1, 90);
-        GameHelper.SetSizeFollowHeight(_img2, 90);
+        GameHelper.SetSizeFollowHeight(_img1, GameDefine.Height);
+        GameHelper.SetSizeFollowHeight(_img2, GameDefine.Height);
         transform.position = position;
         OnEneAnim = callBack;
         _ani.Play(0, 0, 0);

@@ -41,12 +41,12 @@ public class OfflineEarningPage : PageBase
 
     public void ButtonX3Click()
     {
-        if (GameController.Instance.CheckEnoughGem(3))
+        if (GameController.Instance.CheckEnoughGem(GameDefine.NumGemX3OfflineEarning))
         {
             _level = 3f;
             Process();
             // Gems are taken after Process, which pays _value * 3.
-            GameController.Instance.TotalGem -= 3;
+            GameController.Instance.TotalGem -= GameDefine.NumGemX3OfflineEarning;
             MyAnalytics.Instance.LogBoostOfflineEarning();
         }
     }

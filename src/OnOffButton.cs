@@ -36,7 +36,7 @@ public class OnOffButton : MonoBehaviour
         else
         {
             Bg.color = OffColor;
-            Rect.anchoredPosition = new Vector2(0, 0);
+            Rect.anchoredPosition = Vector2.zero;
         }
     }
 }

@@ -32,7 +32,7 @@ public class ParkingSlotItem : SlotItemBase
     {
         // At 12 slots buying is replaced by the max marker and no price is read, since no next
         // price row is used.
-        if (GameData.Instance.CarData.NumSlotAvaible >= 12)
+        if (GameData.Instance.CarData.NumSlotAvaible >= GameDefine.MaxParkingSlots)
         {
             gameObject.transform.Find("BtnBuy").gameObject.SetActive(false);
             gameObject.transform.Find("BtnMax").gameObject.SetActive(true);
@@ -55,7 +55,7 @@ public class ParkingSlotItem : SlotItemBase
             GameController.Instance.TotalCoin -= price;
             GameController.Instance.CheckUFOBonuse();
 
-            if (GameData.Instance.CarData.NumSlotAvaible >= 12)
+            if (GameData.Instance.CarData.NumSlotAvaible >= GameDefine.MaxParkingSlots)
             {
                 gameObject.transform.Find("BtnBuy").gameObject.SetActive(false);
                 gameObject.transform.Find("BtnMax").gameObject.SetActive(true);
@@ -71,8 +71,8 @@ public class ParkingSlotItem : SlotItemBase
     private void UpdateProgress()
     {
         // For example 6 of 12 slots fills the bar to 0.5.
-        _imgProgress.fillAmount = GameData.Instance.CarData.NumSlotAvaible / 12f;
-        _txtNumber.text = GameData.Instance.CarData.NumSlotAvaible + "/" + 12f;
+        _imgProgress.fillAmount = GameData.Instance.CarData.NumSlotAvaible / (float)GameDefine.MaxParkingSlots;
+        _txtNumber.text = GameData.Instance.CarData.NumSlotAvaible + "/" + GameDefine.MaxParkingSlots;
     }
 
     public static double GetPrice()

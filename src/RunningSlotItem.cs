@@ -28,7 +28,7 @@ public class RunningSlotItem : SlotItemBase
     private void Init()
     {
         // At the cap the buy button is swapped for the max marker and no price is looked up.
-        if (GameData.Instance.CarData.NumRunSlotAvaible >= 8)
+        if (GameData.Instance.CarData.NumRunSlotAvaible >= GameDefine.MaxRunningSlots)
         {
             gameObject.transform.Find("BtnBuy").gameObject.SetActive(false);
             gameObject.transform.Find("BtnMax").gameObject.SetActive(true);
@@ -45,8 +45,8 @@ public class RunningSlotItem : SlotItemBase
     private void UpdateProgress()
     {
         // Fill is a fraction of the cap, e.g. 3 slots gives 3/8 = 0.375.
-        _imgProgress.fillAmount = GameData.Instance.CarData.NumRunSlotAvaible / 8f;
-        _txtNumber.text = GameData.Instance.CarData.NumRunSlotAvaible + "/" + 8f;
+        _imgProgress.fillAmount = GameData.Instance.CarData.NumRunSlotAvaible / (float)GameDefine.MaxRunningSlots;
+        _txtNumber.text = GameData.Instance.CarData.NumRunSlotAvaible + "/" + GameDefine.MaxRunningSlots;
     }
 
     public void OnButtonBuyClick()
@@ -59,9 +59,9 @@ public class RunningSlotItem : SlotItemBase
 
             GameController.Instance.TotalCoin -= price;
             // Clamped back to 8 so the count never exceeds the cap shown in the progress text.
-            if (GameData.Instance.CarData.NumRunSlotAvaible >= 8)
+            if (GameData.Instance.CarData.NumRunSlotAvaible >= GameDefine.MaxRunningSlots)
             {
-                GameData.Instance.CarData.NumRunSlotAvaible = 8;
+                GameData.Instance.CarData.NumRunSlotAvaible = GameDefine.MaxRunningSlots;
                 gameObject.transform.Find("BtnBuy").gameObject.SetActive(false);
                 gameObject.transform.Find("BtnMax").gameObject.SetActive(true);
                 UpdateProgress();

@@ -28,7 +28,7 @@ public class RunningSlotManager : MonoBehaviour
         var max = GameData.Instance.CarData.NumRunSlotAvaible;
         TxtValue.text = $"{number}/{max}";
         // The plus icon is hidden once 8 road slots are unlocked.
-        _plusIcon.SetActive(max<8);
+        _plusIcon.SetActive(max<GameDefine.MaxRunningSlots);
     }
 
     public void UpdateMaxRunningSlot()

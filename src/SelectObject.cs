@@ -18,8 +18,8 @@ public class SelectObject : MonoBehaviour
     public void SetSprite(Sprite sprite)
     {
         Render.sprite = sprite;
-        // The image is resized to a height of 90 keeping the sprite's proportions.
-        GameHelper.SetSizeFollowHeight(Render,90);
+        // The image is resized to GameDefine.Height keeping the sprite's proportions.
+        GameHelper.SetSizeFollowHeight(Render,GameDefine.Height);
     }
 
     public void UpdatePosition(Vector3 position)

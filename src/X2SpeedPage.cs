@@ -92,10 +92,10 @@ public class X2SpeedPage : PageBase
 
     public void ButtonGemClick()
     {
-        if (GameController.Instance.CheckEnoughGem(3))
+        if (GameController.Instance.CheckEnoughGem(GameDefine.NumGemX2Speed))
         {
             Process();
-            GameController.Instance.TotalGem -= 3;
+            GameController.Instance.TotalGem -= GameDefine.NumGemX2Speed;
 
             GameData.Instance.CountDailyQuest(DailyQuestType.X2Speed, 1);
             if (GameController.OnClickX2SpeedCompleted != null)
