@@ -10,11 +10,11 @@ public class AnchorFollowDevice : MonoBehaviour
         float devicePort;
         if (Screen.height > Screen.width)
         {
-            devicePort = (float)(Screen.height) / (float)Screen.width;
+            devicePort = (float)Screen.height / Screen.width;
         }
         else
         {
-            devicePort = (float)(Screen.width) / (float)Screen.height;
+            devicePort = (float)Screen.width / Screen.height;
         }
         if (devicePort > 1.8f)
         {

@@ -79,6 +79,5 @@ public class BackgroundShopGroup : MonoBehaviour
     
     public void UpdateButtonState()
     {
-        var maxLevel = GameController.Instance.MaxLevelCar;
     }
 }

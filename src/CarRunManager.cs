@@ -142,13 +142,11 @@ public class CarRunManager : MonoBehaviour
     /// </summary>
     public RunSlot GetNearestSlot(Vector3 postion)
     {
-        var slotsinGround = _groundSlots;
-
         RunSlot nearestSlot = null;
         float dis = 1000;
         float cur = 0;
 
-        foreach (var item in slotsinGround)
+        foreach (var item in _groundSlots)
         {
             if (item.Car == null)
             {
@@ -301,7 +299,7 @@ public class CarRunManager : MonoBehaviour
         // highest unlit car gets lightning and 2 combo points. Nothing happens when all cars are
         // already lit.
         slot = slot.OrderBy(s => s.Level).Reverse().ToList();
-        slot = slot.FindAll(s => !s.Lightning.enabled).ToList();
+        slot = slot.FindAll(s => !s.Lightning.enabled);
         if(slot.Count > 0)
         {
             slot[0].ActiveLighting();

@@ -65,8 +65,7 @@ public class DailyQuestItem : MonoBehaviour
     void UpdateProgress(DailyQuestData data)
     {
         // Target of 0 would give infinity or NaN here, so targets are expected to be positive.
-        float amount = (float)data.Count / Infor.Target;
-        _imgProgress.fillAmount = amount;
+        _imgProgress.fillAmount = (float)data.Count / Infor.Target;
     }
     public void SetClaimState()
     {

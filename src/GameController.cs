@@ -493,10 +493,9 @@ public class GameController : MonoBehaviour
 
     private void UpdateX2Progress()
     {
-        float curCountTime = X2TimeCountDown;
         // 1800 seconds, the most x2 time, is a full progress bar. Example: 900 s left fills it half
         // way.
-        _x2SpeedImgProgress.fillAmount = curCountTime / 1800f;
+        _x2SpeedImgProgress.fillAmount = X2TimeCountDown / 1800f;
     }
 
     private bool CheckMouseButton()
@@ -1255,8 +1254,7 @@ public class GameController : MonoBehaviour
 
     public void SaveLastTime()
     {
-        DateTime now = GetDateTime();
-        LastTimeQuit = now.ToBinary();
+        LastTimeQuit = GetDateTime().ToBinary();
     }
 
     public void AddRunningSlot()

@@ -23,9 +23,7 @@ public class GroupBackgrounds : MonoBehaviour
     private void GetListBackground()
     {
         _backgrouds.Clear();
-        var childCount = transform;
-
-        foreach (Transform child in childCount)
+        foreach (Transform child in transform)
         {
             if (child.gameObject.activeInHierarchy)
             {

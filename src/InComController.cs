@@ -135,7 +135,7 @@ public class InComController : MonoBehaviour
                     {
                         item.RunSlot.Car.transform.DOScale(1.2f, 0.2f).SetUpdate(true).SetLoops(2, LoopType.Yoyo);
                         var level = item.RunSlot.MenuSlot.CarData.Level;
-                        double incomeValue = (GameData.Instance.CarsInfor.Cars[level] as CarInfor).InCome;
+                        double incomeValue = GameData.Instance.CarsInfor.Cars[level].InCome;
                         if (UiManager.Instance.ComboBar.IsActive)
                         {
                             // A combo pays five times the income, so 20 becomes 100.
@@ -143,10 +143,9 @@ public class InComController : MonoBehaviour
                         }
                         // Coins are added when the coin effect finishes, not at the moment of
                         // crossing.
-                        var finalInComeValue = incomeValue;
                         EffectController.Instance.SpawnCoinEffect(item.RunSlot.transform.position, () =>
                         {
-                            GameController.Instance.TotalCoin += finalInComeValue;
+                            GameController.Instance.TotalCoin += incomeValue;
                         });
                         // Sound and light flash play at most once every 0.5 seconds, however many
                         // cars pay at once.

@@ -37,7 +37,7 @@ public class Sharing : MonoBehaviour
         }
 
         // Throws if the landing page string is not an absolute URI.
-        System.Uri landingPageUri = new System.Uri((string)landingPageUrl);
+        System.Uri landingPageUri = new System.Uri(landingPageUrl);
 
         FB.ShareLink(landingPageUri, hashtag, hashtag, null, rs =>
         {

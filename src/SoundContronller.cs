@@ -188,8 +188,7 @@ public class SoundController : MonoBehaviour
 
     AudioSource GetNewAudioSource()
     {
-        AudioSource audiosource = gameObject.AddComponent<AudioSource>();
-        return audiosource;
+        return gameObject.AddComponent<AudioSource>();
     }
 
     public void SetBackgroundSoundVolume(float volume)

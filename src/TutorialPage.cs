@@ -162,7 +162,7 @@ public class TutorialPage : MonoBehaviour
 
             
             // Assumes at least two occupied slots; with fewer this indexing throws.
-            var a = GameController.Instance._menuSlotItems.Select((s)=>s).Where(((e)=>!e.CarData.IsEmpty)).ToList();
+            var a = GameController.Instance._menuSlotItems.Where(((e)=>!e.CarData.IsEmpty)).ToList();
             Hand.transform.position = a[0].transform.position;
             // The hand slides from the first car to the second forever, fading in again on every
             // loop.
@@ -190,7 +190,7 @@ public class TutorialPage : MonoBehaviour
 
             
             // Boxes are skipped because only a car can be dragged to the road.
-            var a = GameController.Instance._menuSlotItems.Select((s)=>s).Where(((e)=>!e.CarData.IsEmpty && !e.IsBox)).ToList();
+            var a = GameController.Instance._menuSlotItems.Where(((e)=>!e.CarData.IsEmpty && !e.IsBox)).ToList();
             Hand.transform.position = a[0].transform.position;
 
             // Aim point is 3 units above the camera centre, where the road is.

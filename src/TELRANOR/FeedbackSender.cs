@@ -123,9 +123,7 @@ namespace TELRANOR
         private static string AddField(string currentUrl, string entry, string value, bool isFirst = false)
         {
             // Values are URL-escaped, e.g. "a b&c" becomes "a+b%26c".
-            string finalUrl = string.Format("{0}{1}{2}={3}", currentUrl, isFirst? '?' : '&', entry, WWW.EscapeURL(value));
-
-            return finalUrl;
+            return string.Format("{0}{1}{2}={3}", currentUrl, isFirst? '?' : '&', entry, WWW.EscapeURL(value));
         }
     }
 }
