@@ -21,8 +21,8 @@ public class AchievementsGroup : MonoBehaviour
         // is cleared.
         yield return new WaitForEndOfFrame();
         // Assumes the first child holds the ScrollRect.
-        ScrollRect scoldRect = transform.GetChild(0).GetComponent<ScrollRect>();
-        scoldRect.velocity = Vector2.zero;
+        ScrollRect scrollRect = transform.GetChild(0).GetComponent<ScrollRect>();
+        scrollRect.velocity = Vector2.zero;
     }
 
     void Start()

@@ -41,17 +41,17 @@ public class BackgroundShopGroup : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
         // Expects the ScrollRect on the first child.
-        var scoldRect = transform.GetChild(0).GetComponent<ScrollRect>();
-        scoldRect.velocity = Vector2.zero;
+        var scrollRect = transform.GetChild(0).GetComponent<ScrollRect>();
+        scrollRect.velocity = Vector2.zero;
     }
     
     void Start()
     {
-        InitCarShopItems();
+        InitBackgroundShopItems();
         _isInited = true;
         UpdateButtonState();
     }
-    private void InitCarShopItems()
+    private void InitBackgroundShopItems()
     {
         var bgs = GameData.Instance.BackgroundInfors.Rows;
         // Keeps the first child, which is taken to be the prefab template, and destroys the rest.

@@ -290,22 +290,22 @@ public class CarRunManager : MonoBehaviour
 
     public void ActiveCarLighting()
     {
-        var slot = new List<CarRun>();
+        var cars = new List<CarRun>();
         foreach(var k in _listSlotsHascar)
         {
-            slot.Add(k.Car);
+            cars.Add(k.Car);
         }
         // OrderBy is stable, so after Reverse, equal levels come out latest-added first. The
         // highest unlit car gets lightning and 2 combo points. Nothing happens when all cars are
         // already lit.
-        slot = slot.OrderBy(s => s.Level).Reverse().ToList();
-        slot = slot.FindAll(s => !s.Lightning.enabled);
-        if(slot.Count > 0)
+        cars = cars.OrderBy(s => s.Level).Reverse().ToList();
+        cars = cars.FindAll(s => !s.Lightning.enabled);
+        if(cars.Count > 0)
         {
-            slot[0].ActiveLighting();
+            cars[0].ActiveLighting();
             UiManager.Instance.ComboBar.AddPoints(2);
             MyAnalytics.Instance.LogCarGotX2();
-            EffectPool.Pool.Spawn(EffectPool.Instance.X2TextEffect.transform).position = slot[0].transform.position + Vector3.up;
+            EffectPool.Pool.Spawn(EffectPool.Instance.X2TextEffect.transform).position = cars[0].transform.position + Vector3.up;
         }
     }
 }

@@ -41,8 +41,8 @@ public class CarShopGroup : MonoBehaviour
     private IEnumerator StopScroll()
     {
         yield return new WaitForEndOfFrame();
-        var scoldRect = transform.GetChild(0).GetComponent<ScrollRect>();
-        scoldRect.velocity = Vector2.zero;
+        var scrollRect = transform.GetChild(0).GetComponent<ScrollRect>();
+        scrollRect.velocity = Vector2.zero;
     }
     
     void Start()

@@ -44,8 +44,8 @@ public class DailyGroup : MonoBehaviour
     {
         // Waits a frame so the ScrollRect has done its own update before its velocity is cleared.
         yield return new WaitForEndOfFrame();
-        ScrollRect scoldRect = transform.GetChild(0).GetComponent<ScrollRect>();
-        scoldRect.velocity = Vector2.zero;
+        ScrollRect scrollRect = transform.GetChild(0).GetComponent<ScrollRect>();
+        scrollRect.velocity = Vector2.zero;
     }
     void Start()
     {

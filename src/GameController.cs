@@ -109,7 +109,7 @@ public class GameController : MonoBehaviour
     public int UFOBonuseNumber;
     private float firstTapTime;
     private MenuSlotItem firstObjTab;
-    private MenuSlotItem temp;
+    private MenuSlotItem _lockedSlotItem;
 
     public static bool IsShowAds;
 
@@ -219,7 +219,7 @@ public class GameController : MonoBehaviour
         {
             // With no saved value the default is "now", so a first launch reads as zero seconds
             // away.
-            return long.Parse(PlayerPrefs.GetString("LastTimeQuit", GetDateTimeString().ToString()));
+            return long.Parse(PlayerPrefs.GetString("LastTimeQuit", GetDateTimeBinary().ToString()));
         }
         set
         {
@@ -227,7 +227,7 @@ public class GameController : MonoBehaviour
         }
     }
 
-    public long GetDateTimeString()
+    public long GetDateTimeBinary()
     {
         return System.DateTime.Now.ToBinary();
     }
@@ -541,7 +541,7 @@ public class GameController : MonoBehaviour
                     {
                         if(slotItem.CarData.IsUnlocked == false)
                         {
-                            temp = slotItem;
+                            _lockedSlotItem = slotItem;
                         }
                         else if (slotItem.IsBox || slotItem.IsSwaping)
                         {
@@ -692,7 +692,7 @@ public class GameController : MonoBehaviour
                     _curSlotItem2 = null;
                 }
 
-                if(temp != null)
+                if(_lockedSlotItem != null)
                 {
                     RaycastHit2D hits = Physics2D.Raycast(_mousePosition + Vector3.forward * 10, Vector3.back, 100f, _menuSlotLayer);
 
@@ -704,7 +704,7 @@ public class GameController : MonoBehaviour
                         _curSlotItemTemp = null;
                         IsPress = false;
                     }
-                    temp = null;
+                    _lockedSlotItem = null;
                 }
                 // The press state is cleared on every release, including when no slot was picked.
                 IsPress = false;
@@ -1174,9 +1174,9 @@ public class GameController : MonoBehaviour
     {
         DateTime lastTime = DateTime.FromBinary(LastTimeQuit);
 
-        DateTime quitTime = GetDateTime();
+        DateTime now = GetDateTime();
 
-        var totalTime = quitTime.Subtract(lastTime);
+        var totalTime = now.Subtract(lastTime);
 
         double totalSecond = totalTime.TotalSeconds;
 

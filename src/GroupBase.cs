@@ -11,7 +11,7 @@ public class GroupBase : MonoBehaviour
     public IEnumerator StopScroll()
     {
         yield return new WaitForEndOfFrame();
-        ScrollRect scoldRect = transform.GetChild(0).GetComponent<ScrollRect>();
-        scoldRect.velocity = Vector2.zero;
+        ScrollRect scrollRect = transform.GetChild(0).GetComponent<ScrollRect>();
+        scrollRect.velocity = Vector2.zero;
     }
 }

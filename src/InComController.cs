@@ -26,7 +26,7 @@ public class InComController : MonoBehaviour
     public IncomLightController CurInCome;
     public Transform InComeRenderTransform;
 
-    List<InComeData> lst = new List<InComeData>();
+    List<InComeData> inComeDatas = new List<InComeData>();
     public float Radius = 10;
     public float Speed = 3;
 
@@ -53,7 +53,7 @@ public class InComController : MonoBehaviour
 
         foreach (var item in ground)
         {
-            lst.Add(new InComeData()
+            inComeDatas.Add(new InComeData()
             {
                 RunSlot = item,
                 IsPass = false,
@@ -121,7 +121,7 @@ public class InComController : MonoBehaviour
 
         var inCome = InComeRenderTransform.position;
 
-        foreach (var item in lst)
+        foreach (var item in inComeDatas)
         {
             if (!item.IsPass)
             {
@@ -172,7 +172,7 @@ public class InComController : MonoBehaviour
     public void ResetInCome()
     {
         ResetToStartPosition();
-        foreach (var item in lst)
+        foreach (var item in inComeDatas)
         {
             item.IsPass = false;
         }

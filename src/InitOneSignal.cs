@@ -14,7 +14,6 @@ public class InitOneSignal : MonoBehaviour
         // Notifications that arrive while the app has focus still show as system notifications.
         OneSignal.inFocusDisplayType = OneSignal.OSInFocusDisplayOption.Notification;
     }
-    static OneSignal.NotificationOpened hm;
     private static void HandleNotificationOpened(OSNotificationOpenedResult result)
     {
 

@@ -264,21 +264,21 @@ public class MenuSlotItem : MonoBehaviour
 
         // Level, slot index, empty flag and road flag are swapped field by field, so each CarData
         // object stays with its slot view.
-        int tempt = CarData.Level;
+        int temp = CarData.Level;
         CarData.Level = slotItem.CarData.Level;
-        slotItem.CarData.Level = tempt;
+        slotItem.CarData.Level = temp;
 
-        tempt = CarData.SlotIndex;
+        temp = CarData.SlotIndex;
         CarData.SlotIndex = slotItem.CarData.SlotIndex;
-        slotItem.CarData.SlotIndex = tempt;
+        slotItem.CarData.SlotIndex = temp;
 
-        bool temptIsEmpty = CarData.IsEmpty;
+        bool tempIsEmpty = CarData.IsEmpty;
         CarData.IsEmpty = slotItem.CarData.IsEmpty;
-        slotItem.CarData.IsEmpty = temptIsEmpty;
+        slotItem.CarData.IsEmpty = tempIsEmpty;
 
-        bool temptIsOnRoad = CarData.IsOnRoad;
+        bool tempIsOnRoad = CarData.IsOnRoad;
         CarData.IsOnRoad = slotItem.CarData.IsOnRoad;
-        slotItem.CarData.IsOnRoad = temptIsOnRoad;
+        slotItem.CarData.IsOnRoad = tempIsOnRoad;
 
         // Road assignment moves with the car, and the run slot is pointed at its new owner.
         RunSlot = slotItem.RunSlot;

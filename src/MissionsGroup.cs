@@ -14,8 +14,8 @@ public class MissionsGroup : MonoBehaviour
     IEnumerator StopScroll()
     {
         yield return new WaitForEndOfFrame();
-        ScrollRect scoldRect = transform.GetChild(0).GetComponent<ScrollRect>();
-        scoldRect.velocity = Vector2.zero;
+        ScrollRect scrollRect = transform.GetChild(0).GetComponent<ScrollRect>();
+        scrollRect.velocity = Vector2.zero;
     }
     void Start()
     {

@@ -9,11 +9,11 @@ public class OfflineEarningPage : PageBase
     /// <summary>
     /// Reward multiplier: 1 when closed, 2 after an ad, 3 for gems.
     /// </summary>
-    float _level;
+    float _multiplier;
     public void ShowOfflineEarningPage(double value)
     {
         _txtValue.text = BigNumberString.ToBigNumberString(value);
-        _level = 1f;
+        _multiplier = 1f;
         _value = value;
         Show();
 
@@ -27,7 +27,7 @@ public class OfflineEarningPage : PageBase
             GameController.IsShowAds = true;
             FMod.RewardedAds.ShowQuick(()=>
             {
-                _level = 2f;
+                _multiplier = 2f;
                 Process();
 				GameData.Instance.CountDailyQuest(DailyQuestType.Watch_ad_once, 1);
                 MyAnalytics.Instance.LogBoostOfflineEarning();
@@ -43,7 +43,7 @@ public class OfflineEarningPage : PageBase
     {
         if (GameController.Instance.CheckEnoughGem(GameDefine.NumGemX3OfflineEarning))
         {
-            _level = 3f;
+            _multiplier = 3f;
             Process();
             // Gems are taken after Process, which pays _value * 3.
             GameController.Instance.TotalGem -= GameDefine.NumGemX3OfflineEarning;
@@ -61,7 +61,7 @@ public class OfflineEarningPage : PageBase
     /// </summary>
     public override void Hide()
     {
-        EffectController.Instance.SpawnCoinEffect(_txtValue.transform.position + GetRandomPosition(), () => { GameController.Instance.TotalCoin += _value * _level; });
+        EffectController.Instance.SpawnCoinEffect(_txtValue.transform.position + GetRandomPosition(), () => { GameController.Instance.TotalCoin += _value * _multiplier; });
         EffectController.Instance.SpawnCoinEffect(_txtValue.transform.position + GetRandomPosition(), () => { });
         EffectController.Instance.SpawnCoinEffect(_txtValue.transform.position + GetRandomPosition(), () => { });
         EffectController.Instance.SpawnCoinEffect(_txtValue.transform.position + GetRandomPosition(), () => { });

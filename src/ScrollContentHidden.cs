@@ -15,7 +15,7 @@ public class ScrollContentHidden : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        Scroll.onValueChanged.AddListener(Call);
+        Scroll.onValueChanged.AddListener(OnScrollValueChanged);
     }
 
     /// <summary>
@@ -33,7 +33,7 @@ public class ScrollContentHidden : MonoBehaviour
         _curY = transform.position.y;
     }
 
-    private void Call(Vector2 arg0)
+    private void OnScrollValueChanged(Vector2 normalizedPosition)
     {
         for (int i = 0; i < Childs.Length; i++)
         {

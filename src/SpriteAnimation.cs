@@ -34,12 +34,12 @@ public class SpriteAnimation : MonoBehaviour
                 _curSpriteIndex = 0;
             }
 
-            UpdateTankSprite();
+            UpdateSprite();
             _curSpriteIndex++;
         }
     }
 
-    void UpdateTankSprite()
+    void UpdateSprite()
     {
         _render.sprite = Sprites[_curSpriteIndex];
     }
@@ -50,6 +50,6 @@ public class SpriteAnimation : MonoBehaviour
     public void RandomStartFrame()
     {
         _curSpriteIndex = Random.Range(0, numSpriteOfAnim);
-        UpdateTankSprite();
+        UpdateSprite();
     }
 }

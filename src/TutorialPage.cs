@@ -162,11 +162,11 @@ public class TutorialPage : MonoBehaviour
 
             
             // Assumes at least two occupied slots; with fewer this indexing throws.
-            var a = GameController.Instance._menuSlotItems.Where(((e)=>!e.CarData.IsEmpty)).ToList();
-            Hand.transform.position = a[0].transform.position;
+            var occupiedSlots = GameController.Instance._menuSlotItems.Where(((e)=>!e.CarData.IsEmpty)).ToList();
+            Hand.transform.position = occupiedSlots[0].transform.position;
             // The hand slides from the first car to the second forever, fading in again on every
             // loop.
-            _tween1 = Hand.DOMove(a[1].transform.position, 0.8f).SetLoops(-1).OnStart
+            _tween1 = Hand.DOMove(occupiedSlots[1].transform.position, 0.8f).SetLoops(-1).OnStart
                 (()=>
                 {
                     Hand.gameObject.SetActive(true);
@@ -177,7 +177,7 @@ public class TutorialPage : MonoBehaviour
                         RunHandColorAnim();
                 });
             // The mask is centred between the two cars and raised 0.3 so it covers both.
-            ShowMask((a[0].transform.position + a[1].transform.position) / 2 + new Vector3(0,0.3f), 460);
+            ShowMask((occupiedSlots[0].transform.position + occupiedSlots[1].transform.position) / 2 + new Vector3(0,0.3f), 460);
         }
     }
     
@@ -190,8 +190,8 @@ public class TutorialPage : MonoBehaviour
 
             
             // Boxes are skipped because only a car can be dragged to the road.
-            var a = GameController.Instance._menuSlotItems.Where(((e)=>!e.CarData.IsEmpty && !e.IsBox)).ToList();
-            Hand.transform.position = a[0].transform.position;
+            var carSlots = GameController.Instance._menuSlotItems.Where(((e)=>!e.CarData.IsEmpty && !e.IsBox)).ToList();
+            Hand.transform.position = carSlots[0].transform.position;
 
             // Aim point is 3 units above the camera centre, where the road is.
             Vector3 targetPosition = new Vector3(0, Camera.main.transform.position.y + 3);
@@ -207,7 +207,7 @@ public class TutorialPage : MonoBehaviour
                     RunHandColorAnim();
                 });
 
-            Vector3 maskPosition = (a[0].transform.position + targetPosition) / 2 + new Vector3(0,0.1f);
+            Vector3 maskPosition = (carSlots[0].transform.position + targetPosition) / 2 + new Vector3(0,0.1f);
             // The mask is kept horizontally centred even if the car sits off centre.
             maskPosition.x = 0;
             ShowMask(maskPosition, 900);

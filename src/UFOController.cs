@@ -101,7 +101,7 @@ public class UFOController : MonoBehaviour
     }
     private void UpdateAngle()
     {
-        // Eases about a fifth of the remaining angle per frame at 40 fps, using unscaled
+        // Eases about a fifth of the remaining angle per frame at 40 fps, using scaled
         // deltaTime, so the tilt still slows when the game is slowed.
         float angle = Mathf.LerpAngle(_ufoTransform.eulerAngles.z, _targetAngle, Time.deltaTime * 5f);
         _ufoTransform.eulerAngles = new Vector3(0f, 0f, angle);

@@ -6,8 +6,6 @@ public class WatchAdsGetGem : MonoBehaviour
 {
     public Button Btn;
 
-    static Action kk;
-
     private void Start()
     {
         Btn.onClick.AddListener(BtnClick);
