@@ -9,8 +9,6 @@ namespace SubjectNerd.Utilities
 {
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class ReorderableAttribute : Attribute { }
-
-    public abstract class PropertyAttributeStandIn : Attribute { }
 }
 
 namespace DigitalRuby.SoundManagerNamespace { internal static class NamespaceMarker { } }

@@ -11,7 +11,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The jobs around the game: feedback, settings, sharing, reminders, analytics, debug, ads, the screen and saving.</summary>
-    public class JobTests2
+    public class ServiceJobTests
     {
         const string Coins = HostRun.Coins, Notice = HostRun.Notice;
         const string Feedback = "Canvas/RatePopup/FeedbackGroup";
