@@ -6,7 +6,7 @@ using FMod;
 using Obsara;
 using UnityEngine;
 using UnityEngine.UI;
-using static B;
+using static Build;
 
 static class Scenes
 {

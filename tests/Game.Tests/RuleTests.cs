@@ -25,9 +25,9 @@ namespace Game.Tests
             var go = new GameObject("GameData");
             go.SetActive(false);
             var data = go.AddComponent<GameData>();
-            data.CarsInfor = B.Data<CarsInfor>("CarsInfor");
-            data.DailyQuestInfors = B.Data<DailyQuestInfors>("DailyQuestInfors");
-            data.MissionInfors = B.Data<MissionInfors>("MissionInfors");
+            data.CarsInfor = Build.Data<CarsInfor>("CarsInfor");
+            data.DailyQuestInfors = Build.Data<DailyQuestInfors>("DailyQuestInfors");
+            data.MissionInfors = Build.Data<MissionInfors>("MissionInfors");
             data.QuickBuyDatas.Load(data.CarsInfor.Cars.Count);
             data.DailyQuestDatas.Load(data.DailyQuestInfors.Rows.Count);
             data.MissionDatas.Load(data.MissionInfors.Rows.Count);
